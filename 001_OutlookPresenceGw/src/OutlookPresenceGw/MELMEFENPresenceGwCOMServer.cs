@@ -87,4 +87,110 @@ namespace OutlookPresenceGw
             MELMEFENPresenceGwCOMServer.Instance.Unlock();
         }
     }
+
+    /////////////////////////////////////////////////////////////////////////
+    /// <summary>
+    /// The COM local server: registers the class factory, pumps messages until the last lock is
+    /// released, then revokes the registration.
+    /// </summary>
+    sealed class MELMEFENPresenceGwCOMServer
+    {
+        private static readonly MELMEFENPresenceGwCOMServer m_instance = new MELMEFENPresenceGwCOMServer();
+        public static MELMEFENPresenceGwCOMServer Instance
+        {
+            get { return m_instance; }
+        }
+
+        private const uint WM_QUIT = 0x0012;
+        private uint m_nMainThreadID = 0;
+        private int m_nLockCnt = 0;
+
+        [DllImport("ole32.dll")]
+        private static extern int CoRegisterClassObject(ref Guid rclsid,
+            [MarshalAs(UnmanagedType.Interface)] IClassFactory pUnk,
+            CLSCTX dwClsContext, REGCLS flags, out uint lpdwRegister);
+
+        [DllImport("ole32.dll")]
+        private static extern int CoResumeClassObjects();
+
+        [DllImport("ole32.dll")]
+        private static extern int CoRevokeClassObject(uint dwRegister);
+
+        [DllImport("kernel32.dll")]
+        private static extern uint GetCurrentThreadId();
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern bool GetMessage(out MSG lpMsg, IntPtr hWnd, uint wMsgFilterMin, uint wMsgFilterMax);
+
+        [DllImport("user32.dll")]
+        private static extern bool TranslateMessage([In] ref MSG lpMsg);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern IntPtr DispatchMessage([In] ref MSG lpMsg);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern bool PostThreadMessage(uint idThread, uint Msg, UIntPtr wParam, IntPtr lParam);
+
+        private MELMEFENPresenceGwCOMServer()
+        {
+        }
+
+        /// <summary>
+        /// Registers the class object and runs the message loop until WM_QUIT.
+        /// </summary>
+        public void Run()
+        {
+            uint cookie = 0;
+            m_nMainThreadID = GetCurrentThreadId();
+            try
+            {
+                Guid clsid = new Guid(MELMEFENPresenceGwInterface.ClassId);
+                int hResult = CoRegisterClassObject(ref clsid, new CSSimpleObjectClassFactory(),
+                    CLSCTX.LOCAL_SERVER, REGCLS.MULTIPLEUSE | REGCLS.SUSPENDED, out cookie);
+                if (hResult != 0)
+                {
+                    throw new ApplicationException("CoRegisterClassObject failed w/err 0x" + hResult.ToString("X"));
+                }
+                hResult = CoResumeClassObjects();
+                if (hResult != 0)
+                {
+                    throw new ApplicationException("CoResumeClassObjects failed w/err 0x" + hResult.ToString("X"));
+                }
+                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_INFO, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Class object registered, message loop running");
+
+                MSG msg;
+                while (GetMessage(out msg, IntPtr.Zero, 0, 0))
+                {
+                    TranslateMessage(ref msg);
+                    DispatchMessage(ref msg);
+                }
+                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_INFO, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Message loop ended");
+            }
+            finally
+            {
+                if (cookie != 0)
+                {
+                    CoRevokeClassObject(cookie);
+                }
+            }
+        }
+
+        public int Lock()
+        {
+            return System.Threading.Interlocked.Increment(ref m_nLockCnt);
+        }
+
+        /// <summary>
+        /// Releases a lock; the last one ends the message loop.
+        /// </summary>
+        public int Unlock()
+        {
+            int nRet = System.Threading.Interlocked.Decrement(ref m_nLockCnt);
+            if (nRet == 0)
+            {
+                PostThreadMessage(m_nMainThreadID, WM_QUIT, UIntPtr.Zero, IntPtr.Zero);
+            }
+            return nRet;
+        }
+    }
 }

@@ -13,8 +13,6 @@ using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 using System.Timers;
 using System.Windows.Forms;
-using UC_Outlook_addin;
-using UC_Outlook_addin.Resources.Localisation;
 
 namespace TelriRia
 {

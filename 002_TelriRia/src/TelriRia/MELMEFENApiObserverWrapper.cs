@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 
-namespace OutlookPresenceGw 
+namespace TelriRia 
 {
   /// <summary>
   /// Observer base with empty virtual handlers; subclasses override only the events they need, and
   /// unhandled events are silently ignored.
   /// </summary>
-  public class MELMEFENApiObserverConnector
+  public class MELMEFENApiObserverWrapper
   {
-      public MELMEFENApiObserverConnector()
+      public MELMEFENApiObserverWrapper()
       {}
 
       #region Handlers
@@ -36,7 +36,10 @@ namespace OutlookPresenceGw
       public virtual void sessionCapabilities(int caps)
       {}
 
-      public virtual void signedOut()
+      public virtual void applicationSettings(Dictionary<string, string> settings)
+      {}
+
+      public virtual void signedOut(bool isFromLync)
       {}
 
       #endregion
