@@ -8,8 +8,11 @@
 // at the end of stdin it keeps serving until killed.
 //
 // Run:  sh stubs/Communicator/setup.sh   (once: certificate, Mono trust, /etc/hosts)
-//       mono stubs/Communicator/bin/Debug/net48/Communicator.exe <data file> [pfx]
-//       the pfx defaults to ../../../cert/communicator.pfx from the exe's folder, i.e. stubs/Communicator/cert/.
+//       dotnet build stubs/Communicator/Communicator.csproj
+//       B=stubs/Communicator/bin/Debug/net48; MONO_IOMAP=all $B/Communicator $B/Communicator.exe <data file> [pfx]
+//       ($B/Communicator is a copy of mono made by the build: Mono lists a process under its executable's file name,
+//       so only then does Process.GetProcessesByName("Communicator") find it; "mono Communicator.exe" is "mono-sgen".)
+//       The pfx defaults to ../../../cert/communicator.pfx from the exe's folder, i.e. stubs/Communicator/cert/.
 //
 // Data file (e.g. contacts.sample.txt); '#' starts a comment line, blank lines are skipped:
 //   caps <list>                         session capabilities, e.g. IM,VoipCall,VideoCall,XsiCall
@@ -108,10 +111,11 @@ namespace Communicator
             Load(args[0]);
             string pfx = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../cert/communicator.pfx");
 
-            var server = new HttpServer(5506, true);
+            var server = new HttpServer(System.Net.IPAddress.Loopback, 5506, true);
             server.SslConfiguration.ServerCertificate = new X509Certificate2(pfx, "");
-            // websocket-sharp's default is TLS 1.0, which current clients (OpenSSL 3) refuse.
-            server.SslConfiguration.EnabledSslProtocols = SslProtocols.Tls12;
+            // websocket-sharp's default is TLS 1.0 alone, which OpenSSL 3 clients refuse.
+            server.SslConfiguration.EnabledSslProtocols = SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12;
+            server.Log.Output = (data, file) => Print("websocket-sharp " + data.Level + ": " + data.Message.Split('\n')[0].Trim());
             server.OnPost += (sender, e) => OnConnect(e);
             server.OnGet += (sender, e) => OnApi(e);
             server.AddWebSocketService<Channel>("/channel");
@@ -119,6 +123,10 @@ namespace Communicator
             Print("Communicator stand-in listening on https://localhost.desktop-app.example:5506, pid " + Process.GetCurrentProcess().Id
                 + ", " + Contacts.Count + " contacts");
             Print(Help);
+            // Other processes see the executable's name (in-process, Mono shows the assembly name instead).
+            string exe = Path.GetFileName(Process.GetCurrentProcess().MainModule.FileName);
+            if (exe != "Communicator")
+                Print("note: other processes list this one as " + exe + ", not Communicator: start it through the Communicator copy of mono beside the exe");
 
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -165,8 +173,7 @@ namespace Communicator
             Print("POST " + e.Request.RawUrl + " " + body);
             if (e.Request.Url.AbsolutePath != "/connect")
             {
-                e.Response.StatusCode = 404;
-                e.Response.Close();
+                Reply(e, 404, "");
                 return;
             }
             var info = Json.Deserialize<Dictionary<string, object>>(body);
@@ -174,7 +181,17 @@ namespace Communicator
             lock (Lock) Sessions[sid] = new Session { Uuid = info != null && info.ContainsKey("uuid") ? info["uuid"] as string : null };
             Print("session_id=" + sid);
             e.Response.ContentType = "application/json";
-            e.Response.Close(Encoding.UTF8.GetBytes(Json.Serialize(new Dictionary<string, string> { { "session_id", sid } })), false);
+            Reply(e, 200, Json.Serialize(new Dictionary<string, string> { { "session_id", sid } }));
+        }
+
+        static void Reply(HttpRequestEventArgs e, int status, string body)
+        {
+            // Written by hand: this websocket-sharp's Response.Close(byte[], bool) sends nothing over TLS.
+            byte[] data = Encoding.UTF8.GetBytes(body);
+            e.Response.StatusCode = status;
+            e.Response.ContentLength64 = data.Length;
+            e.Response.OutputStream.Write(data, 0, data.Length);
+            e.Response.Close();
         }
 
         static void OnApi(HttpRequestEventArgs e)
@@ -183,16 +200,15 @@ namespace Communicator
             string cmd = q["cmd"] ?? "", sid = q["session_id"] ?? "";
             // "<cmd> type=.. <other parameters>", without session_id.
             var keys = q.AllKeys.Where(k => k != null && k != "cmd" && k != "session_id").OrderBy(k => k == "type" ? 0 : 1);
-            Session s;
-            lock (Lock) Sessions.TryGetValue(sid, out s);
-            Print((e.Request.Url.AbsolutePath == "/api" ? cmd : "GET " + e.Request.RawUrl) + string.Concat(keys.Select(k => " " + k + "=" + q[k]))
-                + (s == null ? " (unknown session " + sid + ")" : ""));
             if (e.Request.Url.AbsolutePath != "/api")
             {
-                e.Response.StatusCode = 404;
-                e.Response.Close();
+                Print("GET " + e.Request.RawUrl);
+                Reply(e, 404, "");
                 return;
             }
+            Session s;
+            lock (Lock) Sessions.TryGetValue(sid, out s);
+            Print(cmd + string.Concat(keys.Select(k => " " + k + "=" + q[k])) + (s == null ? " (unknown session " + sid + ")" : ""));
             if (s != null)
             {
                 lock (Lock)
@@ -218,8 +234,7 @@ namespace Communicator
                     }
                 }
             }
-            e.Response.StatusCode = 200;
-            e.Response.Close(new byte[0], false);
+            Reply(e, 200, "");
         }
 
         static Dictionary<string, object> ContactParameters(Contact c)

@@ -1,12 +1,11 @@
 namespace FenriTra
 {
     /// <summary>
-    /// Embedded COM interop type: the GUID and DispIds must match the automation library's own
+    /// COM interop type: the GUID and DispIds must match the automation library's own
     /// definitions exactly, or calls bind to the wrong member or fail at run time.
     /// </summary>
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.Guid("F7EE956B-A713-48D3-AFEF-0A28F37740B3")]
-    [System.Runtime.InteropServices.TypeIdentifier()]
     public interface IAsynchronousOperation
     {
         /// <summary>
@@ -72,11 +71,6 @@ namespace FenriTra
         void CancelOperation();
     }
 
-    /// <summary>
-    /// TypeIdentifier with scope GUID and name lets this local copy unify with the same enum in
-    /// other assemblies that embed it; changing either string breaks that equivalence.
-    /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.AutomationModalities")]
     public enum AutomationModalities
     {
         /// <summary>
@@ -91,7 +85,6 @@ namespace FenriTra
         uiaConversationModeNone = 0,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.AutomationModalitySettings")]
     public enum AutomationModalitySettings
     {
         uiaConversationContextSubject = 1,
@@ -120,7 +113,6 @@ namespace FenriTra
         uiaConversationContextMax = 21,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ClientState")]
     public enum ClientState
     {
         /// <summary>
@@ -135,7 +127,6 @@ namespace FenriTra
         ucClientStateInitializing = 6,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ClientType")]
     public enum ClientType
     {
         ucClientTypeUC = 1,
@@ -144,7 +135,6 @@ namespace FenriTra
         ucClientTypeAnonymous = 4,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactAvailability")]
     public enum ContactAvailability
     {
         /// <summary>
@@ -163,7 +153,6 @@ namespace FenriTra
         ucAvailabilityOffline = 18500,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactCalendarState")]
     public enum ContactCalendarState
     {
         ucCalendarStateAvailable = 0,
@@ -176,7 +165,6 @@ namespace FenriTra
         ucCalendarStateWorkingElsewhere = 7,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactCapabilities")]
     public enum ContactCapabilities
     {
         /// <summary>
@@ -194,7 +182,6 @@ namespace FenriTra
         ucContactCanRenderAppShare = 256,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactEndpointType")]
     public enum ContactEndpointType
     {
         /// <summary>
@@ -209,7 +196,6 @@ namespace FenriTra
         ucContactEndpointTypeMax = 6,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactInformationType")]
     public enum ContactInformationType
     {
         ucPresenceAvailability = 0,
@@ -276,7 +262,6 @@ namespace FenriTra
         ucContactInformationTypeMax = 57,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactSetting")]
     public enum ContactSetting
     {
         /// <summary>
@@ -290,7 +275,6 @@ namespace FenriTra
         ucContactDefaultContactEndpoint = 0x40000004,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactSubscriptionRefreshRate")]
     public enum ContactSubscriptionRefreshRate
     {
         ucSubscriptionFreshnessNone = 0,
@@ -298,7 +282,6 @@ namespace FenriTra
         ucSubscriptionFreshnessHigh = 2,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ContactType")]
     public enum ContactType
     {
         ucContactPresentityUnknown = 0,
@@ -308,7 +291,6 @@ namespace FenriTra
         ucContactPresentityAutomatedBot = 4,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.ConversationSummarizerStates")]
     public enum ConversationSummarizerStates
     {
         /// <summary>
@@ -367,7 +349,6 @@ namespace FenriTra
         ucConversationSummarizerAllStates = -1
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.DefaultNoteType")]
     public enum DefaultNoteType
     {
         /// <summary>
@@ -378,7 +359,6 @@ namespace FenriTra
         ucNoteTypeOutOfOffice = 2,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.GroupAction")]
     public enum GroupAction
     {
         ucGroupAddContact = 1,
@@ -387,7 +367,6 @@ namespace FenriTra
         ucGroupRenameGroup = 4,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra.GroupType")]
     public enum GroupType
     {
         ucCustomGroup = 1,

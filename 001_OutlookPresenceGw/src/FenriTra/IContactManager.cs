@@ -5,12 +5,9 @@ using System.Runtime.InteropServices;
 namespace FenriTra
 {
     /// <summary>
-    /// Embedded COM interop type: the GUID must match the client's registered interface, and
-    /// [TypeIdentifier] lets it unify with the same type in other assemblies, so neither may be
-    /// edited independently.
+    /// COM interop type: the GUID must match the client's registered interface.
     /// </summary>
     [ComImport]
-    [TypeIdentifier]
     [Guid("E6B3F5FA-4208-4C37-AE07-F6435B68D693")]
     public interface IContactManager
     {

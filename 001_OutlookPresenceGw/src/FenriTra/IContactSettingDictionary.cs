@@ -9,7 +9,6 @@ namespace FenriTra
   /// match the COM definition.
   /// </summary>
   [Guid("FD9000B3-479F-4B16-9D63-70A49E078946")]
-  [TypeIdentifier]
   [ComImport]
   public interface IContactSettingDictionary
   {

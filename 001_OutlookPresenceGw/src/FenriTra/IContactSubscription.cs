@@ -5,12 +5,11 @@ using System.Runtime.InteropServices;
 namespace FenriTra
 {
   /// <summary>
-  /// Embedded interop type for a set of contacts whose presence is watched together; member order
+  /// Interop type for a set of contacts whose presence is watched together; member order
   /// fixes the vtable layout.
   /// </summary>
   [Guid("95B8D3E8-F3D5-4DC0-BCFE-AB80C835DEA0")]
   [ComImport]
-  [TypeIdentifier]
   public interface IContactSubscription
   {
     /// <summary>

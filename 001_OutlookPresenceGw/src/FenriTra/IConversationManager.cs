@@ -5,12 +5,11 @@ using System.Runtime.InteropServices;
 namespace FenriTra
 {
   /// <summary>
-  /// Embedded interop type for the client's conversation list; the GUID and member order must match
+  /// Interop type for the client's conversation list; the GUID and member order must match
   /// the COM interface.
   /// </summary>
   [Guid("C31FB52D-9E9E-45AD-A102-5218E1685B78")]
   [ComImport]
-  [TypeIdentifier]
   public interface IConversationManager
   {
     [DispId(1610743808)]

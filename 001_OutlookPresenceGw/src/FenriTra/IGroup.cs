@@ -10,7 +10,6 @@ namespace FenriTra
   /// 1610743808 onward and group members start at 1610809344.
   /// </summary>
   [Guid("F97973D7-9436-4A3E-A802-F6EA172A0425")]
-  [TypeIdentifier]
   [ComImport]
   public interface IGroup : IContactCollection
   {

@@ -6,12 +6,11 @@ using System.Runtime.InteropServices;
 namespace FenriTra
 {
   /// <summary>
-  /// Embedded interop collection of groups; extending IEnumerable lets callers iterate with
+  /// Interop collection of groups; extending IEnumerable lets callers iterate with
   /// foreach.
   /// </summary>
   [Guid("0C81EC90-9469-4ED4-ACAD-ADB86E11039C")]
   [ComImport]
-  [TypeIdentifier]
   public interface IGroupCollection : IEnumerable
   {
     /// <summary>

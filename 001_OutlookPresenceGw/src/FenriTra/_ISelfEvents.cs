@@ -8,7 +8,6 @@ namespace FenriTra
 	/// Dispatch interface: calls go by DispId, so the numbers 1700 and 1701 must match the
 	/// server's, while names and member order do not matter.
 	/// </summary>
-	[TypeIdentifierAttribute]
 	[ComImport]
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	[Guid("06437ABB-C419-4B11-A474-1A2B02FBD646")]

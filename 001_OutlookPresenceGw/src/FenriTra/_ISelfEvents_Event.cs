@@ -7,7 +7,6 @@ namespace FenriTra
 	// Summary:
 	//     _ISelfEvents event interface.
 	[Guid("086E834C-CD60-45A4-AD34-B67E442E273E")]
-	[TypeIdentifierAttribute("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra._ISelfEvents_Event")]
 	[ComEventInterface(typeof(_ISelfEvents), typeof(_ISelfEvents))]
 	[ComImport]
 	public interface _ISelfEvents_Event

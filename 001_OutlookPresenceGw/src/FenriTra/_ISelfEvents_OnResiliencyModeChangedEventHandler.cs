@@ -13,6 +13,5 @@ namespace FenriTra
 	//
 	//   _eventData:
 	//     Event data.
-	[TypeIdentifierAttribute("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra._ISelfEvents_OnResiliencyModeChangedEventHandler")]
 	public delegate void _ISelfEvents_OnResiliencyModeChangedEventHandler([In][MarshalAs(UnmanagedType.Interface)] Self _eventSource, [In][MarshalAs(UnmanagedType.Interface)] ResiliencyModeChangedEventData _eventData);
 }

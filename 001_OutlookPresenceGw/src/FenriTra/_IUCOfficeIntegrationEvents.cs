@@ -8,7 +8,6 @@ namespace FenriTra
 	/// Dispatch interface whose single event is identified by DispId 50; changing that number stops
 	/// the shutdown call from reaching this handler.
 	/// </summary>
-	[TypeIdentifierAttribute]
 	[ComImport]
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	[Guid("8C9B6953-33CC-4A04-9DA4-F71AE79DA0C0")]

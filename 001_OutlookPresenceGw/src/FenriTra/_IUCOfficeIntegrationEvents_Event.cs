@@ -8,7 +8,6 @@ namespace FenriTra
 	// Summary:
 	//     _IUCOfficeIntegrationEvents event interface.
 	[Guid("01D90E6B-150B-4458-8F5E-603DB3F2B342")]
-	[TypeIdentifierAttribute("01D90E6B-150B-4458-8F5E-603DB3F2B342", "FenriTra._IUCOfficeIntegrationEvents_Event")]
 	[ComEventInterface(typeof(_IUCOfficeIntegrationEvents), typeof(_IUCOfficeIntegrationEvents))]
 	[ComImport]
 	public interface _IUCOfficeIntegrationEvents_Event

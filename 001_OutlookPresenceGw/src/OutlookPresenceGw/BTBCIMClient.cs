@@ -60,7 +60,7 @@ namespace OutlookPresenceGw
         /// Returns null until the first instance has been constructed, because only the constructor
         /// assigns the connector.
         /// </summary>
-        public static MelmefenAPIConnector getGetMELMEFENApi()
+        public static TelriRia.MelmefenAPIConnector getGetMELMEFENApi()
         {
             return m_MELMEFENApi;
         }
@@ -109,7 +109,7 @@ namespace OutlookPresenceGw
         /// Any monitor error ends monitoring for the rest of the session; nothing here starts it
         /// again.
         /// </summary>
-        private void M_RegistryMonitor_Error(object sender, ErrorEventArgs e)
+        private void M_RegistryMonitor_Error(object sender, System.IO.ErrorEventArgs e)
         {
             StopRegistryMonitor();
         }

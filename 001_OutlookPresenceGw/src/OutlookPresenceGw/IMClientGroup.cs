@@ -13,7 +13,7 @@ namespace OutlookPresenceGw
     /// the contact manager.
     /// </summary>
     [ComVisible(true)]
-    public class IMClientGroup : FenriTra.IGroup, FenriTra.IContactCollection, System.Collections.IEnumerable
+    public class IMClientGroup : FenriTra.Group, FenriTra.IGroup, FenriTra.IContactCollection, System.Collections.IEnumerable
     {
         public MELMEFENContactManager _ContactManager;
 

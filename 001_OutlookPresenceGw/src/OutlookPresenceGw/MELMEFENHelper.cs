@@ -246,9 +246,9 @@ namespace OutlookPresenceGw
         /// </summary>
         public static ContactCapabilities getMSFTPresenceCapsFromMELMEFENCaps(int _caps)
         {
-            int caps = (checkBitNums((int)MELMEFENHelper.CommunicationCapabilities.CapIM, _caps) ? (int)ContactCapabilities.Im : 0)
-                | (checkBitNums((int)MELMEFENHelper.CommunicationCapabilities.CapVideoCall, _caps) ? (int)ContactCapabilities.AudioVideo : 0)
-                | (checkBitNums((int)MELMEFENHelper.CommunicationCapabilities.CapVoiceCall, _caps) ? (int)ContactCapabilities.Audio : 0);
+            int caps = (checkBitNums((int)MELMEFENHelper.CommunicationCapabilities.CapIM, _caps) ? (int)(ContactCapabilities.ucContactCanCaptureInstantMessage | ContactCapabilities.ucContactCanRenderInstantMessage) : 0)
+                | (checkBitNums((int)MELMEFENHelper.CommunicationCapabilities.CapVideoCall, _caps) ? (int)(ContactCapabilities.ucContactCanCaptureVideo | ContactCapabilities.ucContactCanRenderVideo) : 0)
+                | (checkBitNums((int)MELMEFENHelper.CommunicationCapabilities.CapVoiceCall, _caps) ? (int)(ContactCapabilities.ucContactCanCaptureAudio | ContactCapabilities.ucContactCanRenderAudio) : 0);
             return (ContactCapabilities)caps;
             
         }

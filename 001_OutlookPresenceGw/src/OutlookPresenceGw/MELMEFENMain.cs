@@ -16,7 +16,7 @@ namespace OutlookPresenceGw
             dllToWrite.Read(dataBuffer, 0, dataBuffer.Length);
 
             // This will be the place of the destination dll
-            string binaryFileName = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            string binaryFileName = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             // The component is written next to the running executable. Registration records this
             // path, so the file must stay there while it is registered.
             binaryFileName = binaryFileName + "\\" + binaryName;
@@ -67,6 +67,7 @@ namespace OutlookPresenceGw
         }
         static void Main(string[] args)
         {
+            AllaTro.Log.getLoggerInstance().InitLogFile("OutlookPresenceGw.log", "OutlookPresenceGw");
             // Any argument skips the server. An unrecognised switch does nothing and exits
             // quietly.
             if (args.Length > 0)

@@ -6,7 +6,7 @@ using System.Linq;
 namespace TelriRia
 {
     using static Globals.ApplicationGlobals;
-    using static ReadWriteIniFile;
+    using ReadWriteIniFile;
     public class MelmefenAPIConnector
     {        
         private MELMEFENConnectorWrapper m_MELMEFENApi;

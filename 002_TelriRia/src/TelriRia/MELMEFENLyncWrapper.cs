@@ -233,6 +233,63 @@ namespace TelriRia
         }
 
         /// <summary>
+        /// Sends one contact's properties to the observer, under the keys the gateway reads. A known
+        /// address keeps its ID, so a resend after a change reuses it; a new address takes contactId
+        /// and m_contactId moves past it. ID 0 is the user's own contact, whose address becomes
+        /// m_SelfContactIMAddress.
+        /// </summary>
+        private void formatContactAndsend(Contact contact, int contactId)
+        {
+            IDictionary<ContactInformationType, object> contactInfoDictionary = contact.GetContactInformation(new ContactInformationType[] { 
+                                                                                ContactInformationType.UriWithoutScheme, ContactInformationType.DisplayName,
+                                                                                ContactInformationType.PrimaryEmailAddress, ContactInformationType.ContactEndpoints,
+                                                                                ContactInformationType.Capabilities});
+            String strContacIMAddress = contactInfoDictionary[ContactInformationType.UriWithoutScheme].ToString();
+            int id;
+            if (m_ContactIMToID.ContainsKey(strContacIMAddress))
+            {
+                id = m_ContactIMToID[strContacIMAddress];
+            }
+            else
+            {
+                id = contactId;
+                m_ContactIMToID[strContacIMAddress] = id;
+                m_contactId = id + 1;
+            }
+            if (id == 0)
+                m_SelfContactIMAddress = strContacIMAddress;
+
+            // Same rule as prepareCapabilities: the call types always, IM when the contact reports Text.
+            String strCapability = m_capabilityString;
+            if (((ContactCapabilities)contactInfoDictionary[ContactInformationType.Capabilities]).HasFlag(ContactCapabilities.Text))
+                strCapability += ",IM";
+
+            Dictionary<string, string> properties = new Dictionary<string, string>();
+            properties["Jid"] = strContacIMAddress;
+            properties["Displayname"] = Convert.ToString(contactInfoDictionary[ContactInformationType.DisplayName]);
+            String strEmail = Convert.ToString(contactInfoDictionary[ContactInformationType.PrimaryEmailAddress]);
+            // The address stands in for a missing e-mail, as Jid does in TelriRiaWrapper.
+            properties["Email"] = String.IsNullOrEmpty(strEmail) ? strContacIMAddress : strEmail;
+            foreach (ContactEndpoint endpoint in (IEnumerable<ContactEndpoint>)contactInfoDictionary[ContactInformationType.ContactEndpoints])
+            {
+                if (endpoint.Type == ContactEndpointType.WorkPhone)
+                    properties["WorkPhone"] = endpoint.DisplayName;
+                else if (endpoint.Type == ContactEndpointType.MobilePhone)
+                    properties["MobilePhone"] = endpoint.DisplayName;
+                else if (endpoint.Type == ContactEndpointType.HomePhone)
+                    properties["PersonalPhone"] = endpoint.DisplayName;
+            }
+            properties["ContactID"] = id.ToString();
+            properties["ContactCapabilities"] = strCapability;
+            m_ContactIDToContact[id] = properties;
+
+            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG,  this.GetType().Name,
+                                                      System.Reflection.MethodBase.GetCurrentMethod().Name,
+                                                      "Contact " + id + ": " + strContacIMAddress);
+            m_MelmefenApiObserverHandler.contactProperties(id, properties, TelriRiaHelper.communicationCapabilitiesFromString(strCapability));
+        }
+
+        /// <summary>
         /// The observer is told the ID before the entries go, and the ID map entry is removed
         /// before the address entry because the ID is looked up through the address.
         /// </summary>
