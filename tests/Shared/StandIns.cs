@@ -19,7 +19,7 @@ namespace TestSupport
 
         static string FindRoot()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string dir = Path.GetDirectoryName(typeof(ChildProcess).Assembly.Location);
             while (!File.Exists(Path.Combine(dir, "OutlookPresence.sln")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             return dir;
