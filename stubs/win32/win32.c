@@ -18,6 +18,7 @@
  */
 #define _GNU_SOURCE
 #include <ctype.h>
+#include <errno.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -169,7 +170,6 @@ typedef struct { void *hwnd; uint32_t message; uintptr_t wParam; intptr_t lParam
 typedef struct Posted { uint32_t tid; MSG msg; struct Posted *next; } Posted;
 
 static pthread_mutex_t queue_lock = PTHREAD_MUTEX_INITIALIZER;
-static pthread_cond_t queue_cond = PTHREAD_COND_INITIALIZER;
 static Posted *queue_head, *queue_tail;
 
 int PostThreadMessageW(uint32_t tid, uint32_t message, uintptr_t wParam, intptr_t lParam)
@@ -185,12 +185,13 @@ int PostThreadMessageW(uint32_t tid, uint32_t message, uintptr_t wParam, intptr_
     pthread_mutex_lock(&queue_lock);
     if (queue_tail) queue_tail->next = p; else queue_head = p;
     queue_tail = p;
-    pthread_cond_broadcast(&queue_cond);
     pthread_mutex_unlock(&queue_lock);
     return 1;
 }
 
-/* Blocks until a message is posted to the calling thread; returns 0 for WM_QUIT, else 1. */
+/* Blocks until a message is posted to the calling thread; returns 0 for WM_QUIT, else 1.
+ * It waits in sleeps that a signal ends, and a signal returns a WM_NULL message (as Windows may):
+ * Mono's Environment.Exit signals every thread and waits until those in native code come back. */
 int GetMessageW(MSG *msg, void *hwnd, uint32_t min, uint32_t max)
 {
     uint32_t tid = GetCurrentThreadId();
@@ -199,7 +200,12 @@ int GetMessageW(MSG *msg, void *hwnd, uint32_t min, uint32_t max)
     for (;;) {
         for (prev = NULL, p = queue_head; p && p->tid != tid; prev = p, p = p->next) ;
         if (p) break;
-        pthread_cond_wait(&queue_cond, &queue_lock);
+        pthread_mutex_unlock(&queue_lock);
+        if (usleep(20000) < 0 && errno == EINTR) {
+            memset(msg, 0, sizeof *msg);
+            return 1;
+        }
+        pthread_mutex_lock(&queue_lock);
     }
     if (prev) prev->next = p->next; else queue_head = p->next;
     if (queue_tail == p) queue_tail = prev;
