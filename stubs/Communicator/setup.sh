@@ -17,6 +17,12 @@ if [ ! -s "$DIR/communicator.pfx" ]; then
     openssl pkcs12 -export -in "$DIR/communicator.pem" -inkey "$DIR/communicator.key" -out "$DIR/communicator.pfx" \
         -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1
 fi
+# A certificate of an earlier setup (another checkout) under the same name would shadow this one in
+# Mono's store, so those are dropped first.
+for f in "$HOME"/.config/.mono/certs/Trust/*.cer; do
+    [ -e "$f" ] || continue
+    if openssl x509 -inform der -in "$f" -noout -subject 2>/dev/null | grep -q "CN *= *$HOST\$"; then rm -f "$f"; fi
+done
 cert-sync --quiet --user "$DIR/communicator.pem"
 if ! grep -Eq "^[[:space:]]*127\.0\.0\.1[[:space:]].*\b$HOST\b" /etc/hosts; then
     echo "127.0.0.1 $HOST" >> /etc/hosts
