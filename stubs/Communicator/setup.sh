@@ -18,10 +18,12 @@ if [ ! -s "$DIR/communicator.pfx" ]; then
         -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1
 fi
 # A certificate of an earlier setup (another checkout) under the same name would shadow this one in
-# Mono's store, so those are dropped first.
-for f in "$HOME"/.config/.mono/certs/Trust/*.cer; do
+# Mono's stores (certs/ holds one DER file a certificate, new-certs/ one PEM file a subject), so those
+# are dropped first.
+for f in "$HOME"/.config/.mono/certs/Trust/* "$HOME"/.config/.mono/new-certs/Trust/*; do
     [ -e "$f" ] || continue
-    if openssl x509 -inform der -in "$f" -noout -subject 2>/dev/null | grep -q "CN *= *$HOST\$"; then rm -f "$f"; fi
+    if { openssl x509 -inform der -in "$f" -noout -subject || openssl x509 -in "$f" -noout -subject; } 2>/dev/null |
+        grep -q "CN *= *$HOST\$"; then rm -f "$f"; fi
 done
 cert-sync --quiet --user "$DIR/communicator.pem"
 if ! grep -Eq "^[[:space:]]*127\.0\.0\.1[[:space:]].*\b$HOST\b" /etc/hosts; then
