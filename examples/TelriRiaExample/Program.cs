@@ -1,7 +1,7 @@
 // Example of part 2, the TelriRia library, on its own: connects TelriRia.TelriRiaWrapper to the desktop Communicator
 // (here the stand-in stubs/Communicator), prints the contacts and presence it reports, then starts an IM with the
 // first contact other than the signed-in user (id 0) and exits.
-// Run (with the stand-in running): MONO_IOMAP=all mono examples/TelriRiaExample/bin/Debug/net48/TelriRiaExample.exe
+// Run (with the stand-in running): LD_LIBRARY_PATH=$PWD/stubs/win32/out MONO_IOMAP=all mono examples/TelriRiaExample/bin/Debug/net48/TelriRiaExample.exe
 using System;
 using System.Collections.Generic;
 using System.Linq;
