@@ -149,6 +149,18 @@ namespace OutlookPresenceGw.Tests
         }
 
         [Fact]
+        public void AvailabilityNamesReadBackAsTheSameAvailability()
+        {
+            foreach (FenriTra.ContactAvailability availability in new[] {
+                FenriTra.ContactAvailability.ucAvailabilityNone, FenriTra.ContactAvailability.ucAvailabilityFree,
+                FenriTra.ContactAvailability.ucAvailabilityFreeIdle, FenriTra.ContactAvailability.ucAvailabilityBusy,
+                FenriTra.ContactAvailability.ucAvailabilityBusyIdle, FenriTra.ContactAvailability.ucAvailabilityDoNotDisturb,
+                FenriTra.ContactAvailability.ucAvailabilityTemporarilyAway, FenriTra.ContactAvailability.ucAvailabilityAway,
+                FenriTra.ContactAvailability.ucAvailabilityOffline })
+                Assert.Equal(availability, MELMEFENHelper.convertStringTo_ContactAvailability(MELMEFENHelper.convertContactAvailability_toString(availability)));
+        }
+
+        [Fact]
         public void IniReaderReadsABackslashPathAndFallsBackToTheDefault()
         {
             string dir = Temp();

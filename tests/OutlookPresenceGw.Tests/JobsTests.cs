@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -88,14 +89,37 @@ namespace OutlookPresenceGw.Tests
             Type("remove 3", "ContactRemoved");
             WaitUntil(() => contacts.GetContactByUri("dave@example.com") == null);
             Assert.DoesNotContain(dave, contacts.CreateSubscription().Contacts);
+            GroupCollection groups = contacts.Groups;
+            Assert.Equal(0, groups.IndexOf(groups[0]));
 
             var found = new LookupCallback();
-            Assert.Equal(0, contacts.Lookup("bob@example.com", found, "state").StatusCode);
+            Assert.Equal(0, contacts.Lookup("bob@example.com", found, null).StatusCode);
             var missing = new LookupCallback();
             Assert.Equal(1, contacts.Lookup("dave@example.com", missing, "state").StatusCode);
             Assert.True(found.Done.WaitOne(5000) && missing.Done.WaitOne(5000));
             Assert.Same(bob, found.Result);
             Assert.Null(missing.Result);
+        }
+
+        [Fact]
+        public void ANewerContactKeepsItsJidAndARefreshTakesEveryAttribute()
+        {
+            SignedIn();
+            var manager = (MELMEFENContactManager)m_client.ContactManager;
+            Func<long, string, MELMEFENContact> add = (id, company) =>
+            {
+                MELMEFENContactAttributes attributes = MELMEFENHelper.getContactPropertiesFromDictionary(
+                    new Dictionary<string, string> { { "Jid", "erin@example.com" }, { "DisplayName", "Erin" }, { "CompanyName", company } });
+                attributes._ContactID = id;
+                return manager.AddContactFromCommunicator(attributes);
+            };
+            add(100, "Contoso");
+            MELMEFENContact newer = add(101, "Contoso");
+            manager.RemoveContactFromCommunicatorByContactID(100);
+            Assert.Same(newer, manager.GetContactByUri("erin@example.com"));
+            add(101, "Fabrikam");
+            Assert.Equal("Fabrikam", newer.GetContactInformation(ContactInformationType.ucPresenceCompany));
+            manager.RemoveContactFromCommunicatorByContactID(101);
         }
 
         [Fact]
@@ -125,6 +149,11 @@ namespace OutlookPresenceGw.Tests
                 return m_gateway.Communicator.WaitFor(from, "StartCommunication");
             };
             Assert.Equal("StartCommunication type=IM addr=bob@example.com", start(AutomationModalities.uiaConversationModeInstantMessage, "bob@example.com"));
+            // No participants, the address in the context instead.
+            int before = m_gateway.Communicator.Lines.Count;
+            automation.StartConversation(AutomationModalities.uiaConversationModeInstantMessage, new string[0],
+                new[] { AutomationModalitySettings.uiaConversationContextRemoteEndpointUri }, new object[] { "carol@example.com" });
+            m_gateway.Communicator.WaitFor(before, "StartCommunication type=IM addr=carol@example.com");
             m_gateway.Communicator.Type("setting defaultCallAction VideoCall");
             try
             {

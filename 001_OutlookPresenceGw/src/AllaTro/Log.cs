@@ -18,11 +18,12 @@ namespace AllaTro
         /// Static, so every caller formats, caches and writes under the same monitor.
         /// </summary>
         private static object tmpFileLock = new object();
+        private static object newInstanceCreationLock = new object();
         private static Log m_allaTro = null;
 
         public static Log getLoggerInstance()
         {
-            lock (new object())
+            lock (newInstanceCreationLock)
             {
                 if (m_allaTro == null)
                 {
@@ -134,7 +135,7 @@ namespace AllaTro
 
             if (sw != null)
             {
-                sw.WriteLine(m_logCacheString);
+                sw.Write(m_logCacheString);
                 m_logCacheString = "";
                 sw.Close();
             }
@@ -145,9 +146,12 @@ namespace AllaTro
         /// </summary>
         public void ClearAllLogs()
         {
-            File.WriteAllText(m_logFilePath, string.Empty);
-            File.Delete(m_oldLogFilePath);
-            m_logCacheString = "";
+            lock (tmpFileLock)
+            {
+                File.WriteAllText(m_logFilePath, string.Empty);
+                File.Delete(m_oldLogFilePath);
+                m_logCacheString = "";
+            }
         }
 
         /*

@@ -132,10 +132,11 @@ namespace OutlookPresenceGw
 
         private void OnRegChanged(object sender, EventArgs e)
         {
+            Microsoft.Win32.RegistryKey key = null;
             try
             {
                 // CreateSubKey opens the key, or creates it if it does not exist.
-                var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\IM Providers\\");
+                key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\IM Providers\\");
                 var DefaultIMValue = key.GetValue("DefaultIMApp");
                 // If another application is now the default provider, only the helper is asked to
                 // mark this product as On; no value is read under the other application's key.
@@ -146,6 +147,7 @@ namespace OutlookPresenceGw
                 else
                 {
                     string InUseKeyPath = "SOFTWARE\\IM Providers\\" + DefaultIMValue.ToString();
+                    key.Close();
                     key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(InUseKeyPath);
                     int curVal = (int)key.GetValue("UpAndRunning");
                     AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "UpAndRunning registry value: " + curVal);
@@ -164,6 +166,11 @@ namespace OutlookPresenceGw
             catch (Exception ex)
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_ERROR, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "Exception: Unable to modify registry values : " + ex.Message);
+            }
+            finally
+            {
+                if (key != null)
+                    key.Close();
             }
         }
 

@@ -15,7 +15,7 @@ namespace OutlookPresenceGw
     {
         /// <summary>
         /// Enumeration reads this dictionary, while the indexer reads _group. Assigning through the
-        /// indexer changes _group but leaves this dictionary as it was.
+        /// indexer replaces the group in both.
         /// </summary>
         public Dictionary<IMClientGroup, FenriTra.GroupType> _groups = new Dictionary<IMClientGroup, FenriTra.GroupType>();
         public IMClientGroup _group;
@@ -51,7 +51,10 @@ namespace OutlookPresenceGw
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
                 // Assigning anything other than an IMClientGroup throws InvalidCastException.
-                _group = (OutlookPresenceGw.IMClientGroup)value;
+                IMClientGroup group = (OutlookPresenceGw.IMClientGroup)value;
+                _groups.Remove(_group);
+                _group = group;
+                _groups[_group] = FenriTra.GroupType.ucCustomGroup;
             }
         }
 
@@ -90,9 +93,9 @@ namespace OutlookPresenceGw
         public new int IndexOf(FenriTra.Group _group)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
-            // Here _group is the parameter, which hides the field of the same name. The result is
-            // that group's Count, not a position.
-            return _group.Count; 
+            // Here _group is the parameter, which hides the field of the same name. The one group
+            // held is at position 0; any other group is not in the collection.
+            return _group == (FenriTra.Group)this._group ? 0 : -1;
         }
 
         #endregion

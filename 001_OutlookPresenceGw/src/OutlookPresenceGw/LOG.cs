@@ -53,9 +53,8 @@ namespace OutlookPresenceGw
 
             lock (tmpFileLock)
             {
-                // Time uses the 12-hour "hh" format without an AM/PM marker, so 01 and 13 o'clock
-                // both print as "01".
-                msg = DateTime.Now.ToString("hh.mm.ss.fff: ") +  gdebugInfo[(int)level] + msg + "\n";
+                // Time uses the 24-hour "HH" format.
+                msg = DateTime.Now.ToString("HH.mm.ss.fff: ") +  gdebugInfo[(int)level] + msg + "\n";
                 glogCacheString = glogCacheString + msg;
 
                 // Messages build up in memory until the cache passes LOGCACHE_SIZE (51200

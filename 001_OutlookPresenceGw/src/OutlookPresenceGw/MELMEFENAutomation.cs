@@ -94,8 +94,7 @@ namespace OutlookPresenceGw
                     break;
                 }
             }
-            // _participantUris[0] throws if the array is empty.
-            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, " - participants : " + _participantURI.ToString() + " _participantUris :" + _participantUris[0].ToString() + "  _conversationModes : " + _conversationModes);
+            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, " - participants : " + _participantURI.ToString() + " _participantUris :" + String.Join(",", _participantUris) + "  _conversationModes : " + _conversationModes);
             if (_participantURI == String.Empty)
             {
                 // With no endpoint in the context, all participants are joined into one

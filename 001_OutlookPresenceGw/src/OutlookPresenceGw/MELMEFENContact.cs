@@ -67,11 +67,10 @@ namespace OutlookPresenceGw
         /// </summary>
         public void setContactAttribute(MELMEFENContactAttributesType _type, Object _value)
         {
-            // Reads _value.ToString() before the switch, so a null value throws here for every
-            // type. Each case casts to a fixed type, and a mismatched boxed value throws
+            // Each case casts to a fixed type, and a mismatched boxed value throws
             // InvalidCastException.
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "to contact uri: " + _contactAttributes._ContactUri + " for type: " + _type.ToString() +
-                                           "to value: " + _value.ToString());
+                                           "to value: " + _value);
             switch (_type)
             {
                 case MELMEFENContactAttributesType.DisplayName:
@@ -211,12 +210,14 @@ namespace OutlookPresenceGw
         {
             // Copies field by field into the existing attributes object instead of replacing the
             // reference. Holders of _contactAttributes therefore keep seeing current data.
-            // _CompanyName, _Department, _Title, _Location and _Jid are absent from this list, so
-            // they keep their old values.
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "for contact uri: "+_contactAttr._ContactUri);
 
             m_ContactAttr._Address = _contactAttr._Address;
             m_ContactAttr._City = _contactAttr._City;
+            m_ContactAttr._CompanyName = _contactAttr._CompanyName;
+            m_ContactAttr._Department = _contactAttr._Department;
+            m_ContactAttr._Title = _contactAttr._Title;
+            m_ContactAttr._Location = _contactAttr._Location;
             m_ContactAttr._ConfID = _contactAttr._ConfID;
             m_ContactAttr._Country = _contactAttr._Country;
             m_ContactAttr._DisplayName = _contactAttr._DisplayName;
@@ -484,9 +485,8 @@ namespace OutlookPresenceGw
                 case FenriTra.ContactInformationType.ucPresencePrimaryEmailAddress:
                     return Uri.ToLower().Replace("sip:", string.Empty);
                 case FenriTra.ContactInformationType.ucPresenceDisplayName:
-                    // Falls back to "First Last" only when the display name is an empty string. A
-                    // null display name is returned as null.
-                    if (m_ContactAttr._DisplayName != null && m_ContactAttr._DisplayName.Length == 0)
+                    // Falls back to "First Last" when the display name is null or empty.
+                    if (String.IsNullOrEmpty(m_ContactAttr._DisplayName))
                     {
                         return m_ContactAttr._FirstName + " " + m_ContactAttr._LastName;
                     }

@@ -232,8 +232,11 @@ namespace OutlookPresenceGw
             {
                 m_contactSubCription.RemoveContact(m_ContactCollection[_contactID]);
 
+                // The jid entry is removed only while it still points at this ID, as with the
+                // e-mail: a newer contact may have taken the jid over.
                 string strTmpJid = m_ContactCollection[_contactID]._contactAttributes._Jid;
-                m_jidToID.Remove(strTmpJid);
+                if (m_jidToID.ContainsKey(strTmpJid) && m_jidToID[strTmpJid] == _contactID)
+                    m_jidToID.Remove(strTmpJid);
                 removeEmailMapping(m_ContactCollection[_contactID], _contactID);
 
                 m_ContactCollection.Remove(_contactID);
@@ -450,7 +453,7 @@ namespace OutlookPresenceGw
             // _IContactsAndGroupsCallback, no lookup runs and 0 is returned.
             localAsyOpr.StatusCode = 0;
 
-            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Lookup string: " + _lookupString + " State" + _state.ToString());
+            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Lookup string: " + _lookupString + " State" + _state);
             if (_contactsAndGroupsCallback != null)
             {
                 if (_contactsAndGroupsCallback is FenriTra._IContactsAndGroupsCallback)

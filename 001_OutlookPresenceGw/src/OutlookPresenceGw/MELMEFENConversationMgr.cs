@@ -38,13 +38,14 @@ namespace OutlookPresenceGw
                                                       "Enter");
 
             // Without this check, raising the event with no subscribers would throw a
-            // NullReferenceException. The field is read twice, so a listener removed on another
-            // thread between the check and the call could still cause that.
-            if (OnConversationAdded != null)
+            // NullReferenceException. The field is read once, so a listener removed on another
+            // thread cannot cause that between the check and the call.
+            var conversationAdded = OnConversationAdded;
+            if (conversationAdded != null)
             {
                 // Listeners always get null for both arguments. No conversation or sender is
                 // passed on, so a handler must not dereference them.
-                OnConversationAdded(null, null);
+                conversationAdded(null, null);
             }
 
             return;
@@ -69,9 +70,10 @@ namespace OutlookPresenceGw
                                                       "Enter");
 
             
-            if (OnConversationRemoved != null)
+            var conversationRemoved = OnConversationRemoved;
+            if (conversationRemoved != null)
             {
-                OnConversationRemoved(null, null);
+                conversationRemoved(null, null);
             }
 
             return;

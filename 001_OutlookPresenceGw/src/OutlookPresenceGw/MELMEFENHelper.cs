@@ -40,6 +40,7 @@ namespace OutlookPresenceGw
                     eRet = ContactAvailability.ucAvailabilityNone;
                     break;
                 case "Available":
+                case "Free":
                     eRet = ContactAvailability.ucAvailabilityFree;
                     break;
                 case "FreeIdle":

@@ -11,9 +11,12 @@ namespace OutlookPresenceGw
         {
             // The resource name is this namespace plus the file name. A name not in the manifest
             // gives a null stream, so the throw that follows is caught and logged by registerDLL.
-            System.IO.Stream dllToWrite = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("OutlookPresenceGw." + binaryName);
-            Byte[] dataBuffer = new Byte[dllToWrite.Length];
-            dllToWrite.Read(dataBuffer, 0, dataBuffer.Length);
+            Byte[] dataBuffer;
+            using (System.IO.Stream dllToWrite = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("OutlookPresenceGw." + binaryName))
+            {
+                dataBuffer = new Byte[dllToWrite.Length];
+                dllToWrite.Read(dataBuffer, 0, dataBuffer.Length);
+            }
 
             // This will be the place of the destination dll
             string binaryFileName = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);

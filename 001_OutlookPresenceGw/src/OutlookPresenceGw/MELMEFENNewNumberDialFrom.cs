@@ -42,11 +42,11 @@ namespace OutlookPresenceGw
 
             if (outlookVersion == "Outlook.Application.15")
             {
-                cultureLangCode = (int)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Office\15.0\Outlook", "LastUILanguage", DEFAULT_CULTURINFO);
+                cultureLangCode = (int)(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Office\15.0\Outlook", "LastUILanguage", DEFAULT_CULTURINFO) ?? DEFAULT_CULTURINFO);
             }
             else if (outlookVersion == "Outlook.Application.16")
             {
-                cultureLangCode = (int)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Office\16.0\Outlook", "LastUILanguage", DEFAULT_CULTURINFO);
+                cultureLangCode = (int)(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Office\16.0\Outlook", "LastUILanguage", DEFAULT_CULTURINFO) ?? DEFAULT_CULTURINFO);
             }
 
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_INFO, this.GetType().Name,

@@ -57,6 +57,9 @@ namespace OutlookPresenceGw
         [DllImport("kernel32.dll", SetLastError = true)]
         static extern UInt32 WaitForSingleObject(IntPtr hHandle, UInt32 dwMilliseconds);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        static extern bool CloseHandle(IntPtr hObject);
+
         /// <summary>
         /// Occurs when shutting down.
         /// </summary>
@@ -146,6 +149,7 @@ namespace OutlookPresenceGw
                             // that no longer exists.
                             refreshAllEventHandler();
                         }
+                        CloseHandle(outlookHandle);
                     }
                 }
             }
