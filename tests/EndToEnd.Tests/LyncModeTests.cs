@@ -26,6 +26,7 @@ namespace EndToEnd.Tests
         public override void contactPresence(int contactID, int presence) { Add("contactPresence " + contactID + " " + presence); }
         public override void contactRemoved(int contactId) { Add("contactRemoved " + contactId); }
         public override void sessionCapabilities(int caps) { Add("sessionCapabilities " + caps); }
+        public override void signedOut(bool isFromLync) { Add("signedOut " + isFromLync); }
         public override void applicationSettings(Dictionary<string, string> settings)
         {
             string action;
@@ -33,11 +34,13 @@ namespace EndToEnd.Tests
             Add("applicationSettings defaultCallAction=" + action);
         }
 
-        public void WaitFor(string call)
+        public int Count(string call) { return Calls.Count(c => c == call); }
+
+        public void WaitFor(string call, int times = 1)
         {
-            for (int i = 0; i < 150 && !Calls.Contains(call); i++)
+            for (int i = 0; i < 150 && Count(call) < times; i++)
                 Thread.Sleep(100);
-            Assert.True(Calls.Contains(call), "no '" + call + "' in: " + string.Join("; ", Calls));
+            Assert.True(Count(call) >= times, times + " x '" + call + "' not in: " + string.Join("; ", Calls));
         }
     }
 
@@ -63,11 +66,17 @@ namespace EndToEnd.Tests
             File.Copy(Path.Combine(ChildProcess.Root, "stubs/Lync/lync_data.sample.txt"), Data, true);
             Environment.SetEnvironmentVariable("LYNC_STANDIN_DATA", Data);
             AllaTro.Log.getLoggerInstance().InitLogFile("EndToEndTests.log", "EndToEnd.Tests");
-            // The connector reads the ini file only when it is constructed.
+            Connector = LyncConnector(Observer);
+            Connector.Init();
+        }
+
+        /// <summary>A connector in Lync mode; it reads the ini file only when it is constructed.</summary>
+        public static TelriRia.MelmefenAPIConnector LyncConnector(TelriRia.MELMEFENApiObserverWrapper observer)
+        {
             string oldIni = File.Exists(Ini) ? File.ReadAllText(Ini) : null;
             Directory.CreateDirectory(Path.GetDirectoryName(Ini));
             File.WriteAllText(Ini, "[outlook_presence]\nsource=s4b\n");
-            try { Connector = new TelriRia.MelmefenAPIConnector("lync-mode-test", true, Observer, false); }
+            try { return new TelriRia.MelmefenAPIConnector("lync-mode-test", true, observer, false); }
             finally
             {
                 if (oldIni != null)
@@ -75,7 +84,6 @@ namespace EndToEnd.Tests
                 else
                     File.Delete(Ini);
             }
-            Connector.Init();
         }
 
         /// <summary>Changes one line of the Lync data file; the stand-in polls it every 500 ms.</summary>
@@ -84,7 +92,7 @@ namespace EndToEnd.Tests
             File.WriteAllText(Data, File.ReadAllText(Data).Replace(from, to));
         }
 
-        static object Field(object o, string name)
+        public static object Field(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
@@ -92,9 +100,7 @@ namespace EndToEnd.Tests
         public void Dispose()
         {
             // Ends the wrappers' polling loops, so they do not join a later test's Communicator stand-in.
-            object lyncWrapper = Field(Connector, "m_MELMEFENApi");
-            ((ManualResetEvent)Field(lyncWrapper, "mResetEvent")).Set();
-            ((ManualResetEvent)Field(Field(lyncWrapper, "m_WsWrapper"), "mResetEvent")).Set();
+            Connector.cleanUpConnection();
             Communicator.Dispose();
             Lync.Dispose();
             Environment.SetEnvironmentVariable("LYNC_STANDIN_DATA", m_oldData);
@@ -150,6 +156,58 @@ namespace EndToEnd.Tests
             int from = m_lync.Communicator.Lines.Count;
             m_lync.Connector.startCommunication(TelriRia.CommunicationType.CtVoIPCall, "+1 (555) 123-4567");
             m_lync.Communicator.WaitFor(from, "StartCommunication type=VoIPCall addr=+15551234567");
+        }
+
+        [Fact]
+        public void ClearingTheConnectionEndsBothPollingLoopsAndInitStartsThemAgain()
+        {
+            TelriRia.MelmefenAPIConnector connector = LyncSetup.LyncConnector(new LyncObserver());
+            connector.cleanUpConnection(); // never signed in
+            connector.Init();
+            object lyncWrapper = LyncSetup.Field(connector, "m_MELMEFENApi");
+            var lyncLoop = (Thread)LyncSetup.Field(lyncWrapper, "m_lyncThread");
+            var communicatorLoop = (Thread)LyncSetup.Field(LyncSetup.Field(lyncWrapper, "m_WsWrapper"), "m_communicatorThread");
+            // Cleared again before their first poll (after 2 s), so they never connect.
+            Assert.False(lyncLoop.Join(500) || communicatorLoop.Join(0));
+            connector.cleanUpConnection();
+            Assert.True(lyncLoop.Join(5000) && communicatorLoop.Join(5000));
+        }
+
+        [Fact]
+        public void AfterASignOutAndReconnectsEachChangeIsHandedOnOnce()
+        {
+            LyncObserver observer = m_lync.Observer;
+            // Carol, in the group that stays, is sent last on each connect.
+            Action<Action> reconnects = step =>
+            {
+                int sent = observer.Count("contactProperties 2 269");
+                step();
+                observer.WaitFor("contactProperties 2 269", sent + 1);
+            };
+            Action<string> state = s =>
+            {
+                m_lync.Edit("state|SignedIn", "state|" + s);
+                m_lync.Edit("state|Invalid", "state|" + s);
+            };
+
+            observer.WaitFor("applicationSettings defaultCallAction=Call"); // the Communicator's channel is open
+            reconnects(() => m_lync.Communicator.Type("signout"));
+            m_lync.Edit("|Text|work=+1 555 0110", "|None|work=+1 555 0110"); // Bob's capabilities
+            observer.WaitFor("contactProperties 1 268");
+            Thread.Sleep(500);
+            Assert.Equal(1, observer.Count("contactProperties 1 268"));
+            m_lync.Edit("|None|work=+1 555 0110", "|Text|work=+1 555 0110");
+
+            int signedOut = observer.Count("signedOut True");
+            state("Invalid");
+            observer.WaitFor("signedOut True", signedOut + 1);
+            Thread.Sleep(5000); // polls meet a client that is not signed in
+            reconnects(() => state("SignedIn"));
+            state("Invalid");
+            observer.WaitFor("signedOut True", signedOut + 2);
+            Thread.Sleep(500);
+            Assert.Equal(signedOut + 2, observer.Count("signedOut True"));
+            reconnects(() => state("SignedIn"));
         }
 
         [Fact]

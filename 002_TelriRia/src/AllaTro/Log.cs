@@ -77,9 +77,8 @@ namespace AllaTro
                 // is indexed by level, so a level above 5 would throw; the DEBUG_MAX_LEVEL check
                 // above prevents that.
                 sFmtMessage = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss,fff: ").ToString() + "[" + Thread.CurrentThread.ManagedThreadId.ToString() + "]: " + m_debugInfo[(int)level] + sFmtMessage;               
-                // Entries are joined with no separator; each flush writes the whole cache with
-                // WriteLine, which adds a single line break at the end of the batch.
-                m_logCacheString += sFmtMessage;
+                // Each entry ends with a line break; a flush writes the cache as it is.
+                m_logCacheString += sFmtMessage + Environment.NewLine;
 
                 // The cache is flushed once it passes 51200 characters, or on every message when
                 // caching is disabled. Messages still cached when the process ends are not written
@@ -133,7 +132,7 @@ namespace AllaTro
             fs = createtracefile(false);
             if (fs != null)
             {
-                fs.WriteLine(m_logCacheString);
+                fs.Write(m_logCacheString);
                 // The cache is cleared only after a successful open; when logging is off (no
                 // writer returned) the text stays cached and keeps growing.
                 m_logCacheString = "";
@@ -147,10 +146,13 @@ namespace AllaTro
 
         public void ClearAllLogs()
         {
-            // This runs without tmpFileLock, so it can overlap a flush from another thread.
-            File.WriteAllText(m_logFilePath, string.Empty);
-            File.Delete(m_oldLogFilePath);
-            m_logCacheString = "";
+            // Under tmpFileLock, so it cannot overlap a message or flush from another thread.
+            lock (tmpFileLock)
+            {
+                File.WriteAllText(m_logFilePath, string.Empty);
+                File.Delete(m_oldLogFilePath);
+                m_logCacheString = "";
+            }
         }
 
         /// <summary>
@@ -300,11 +302,18 @@ namespace AllaTro
             catch(Exception ex)
             {
                 // Any failure above (registry, folder or file access) lands here. Writing to the
-                // event log can itself throw if the source is not registered.
-                using (EventLog eventLog = new EventLog("Application"))
+                // event log can itself throw if the source is not registered; the fallback below
+                // runs all the same.
+                try
                 {
-                    eventLog.Source = m_parentProcessName;
-                    eventLog.WriteEntry("Initializing/creating log file failed and now log file will be created in $TEMP/MELMEFEN_Outlook_Plugin folder", EventLogEntryType.Warning);
+                    using (EventLog eventLog = new EventLog("Application"))
+                    {
+                        eventLog.Source = m_parentProcessName;
+                        eventLog.WriteEntry("Initializing/creating log file failed and now log file will be created in $TEMP/MELMEFEN_Outlook_Plugin folder", EventLogEntryType.Warning);
+                    }
+                }
+                catch (Exception)
+                {
                 }
                 // The fallback path does not re-read the registry; the levels already set before
                 // the failure stay in effect.

@@ -42,9 +42,8 @@ public class Log {
       return;
     }
     lock (tmpFileLock) {
-      // The timestamp uses the 12-hour "hh" form with no AM/PM marker, and no newline is added
-      // between cached messages.
-      msg = System.DateTime.Now.ToString("hh.mm.ss.fff: ") + gdebugInfo[(int)level] + msg;
+      // The timestamp uses the 24-hour "HH" form, and each cached message ends with a newline.
+      msg = System.DateTime.Now.ToString("HH.mm.ss.fff: ") + gdebugInfo[(int)level] + msg + System.Environment.NewLine;
       glogCacheString += msg;
       // With the cache on, messages only reach disk once more than LOGCACHE_SIZE characters are
       // held, so anything still cached is lost unless WriteAllCacheToFile is called.
@@ -58,7 +57,7 @@ public class Log {
     // createtracefile returns null when logging is NOLOG; the cache is then kept, not cleared.
     StreamWriter trace = createtracefile(false);
     if (null != trace) {
-      trace.WriteLine(glogCacheString);
+      trace.Write(glogCacheString);
       glogCacheString = "";
       trace.Close();
     }

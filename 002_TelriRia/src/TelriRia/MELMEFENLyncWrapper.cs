@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Microsoft.Lync.Model;
 using Microsoft.Lync.Model.Extensibility;
@@ -87,6 +88,7 @@ namespace TelriRia
         /// </summary>
         private void initwebsocket()
         {
+            mResetEvent.Reset();
             m_WsWrapper.initializeConnection();
             m_lyncThread = new Thread(startConnection);
             m_lyncThread.Start();
@@ -104,7 +106,9 @@ namespace TelriRia
             m_currentState = ClientState.Uninitialized;
             m_LyncClient = null;
             m_contactId = 0;
-            m_ContactSubscription.Unsubscribe();
+            // No subscription exists until the first sign-in.
+            if (m_ContactSubscription != null)
+                m_ContactSubscription.Unsubscribe();
         }
 
         /// <summary>
@@ -119,8 +123,8 @@ namespace TelriRia
 
             while (true)
             {
-                // WaitOne returns true only when mResetEvent is set, which is the only way out of
-                // this loop; otherwise it times out after 2000 ms and polls again.
+                // WaitOne returns true only when mResetEvent is set by clearConnection, which is the
+                // only way out of this loop; otherwise it times out after 2000 ms and polls again.
                 if (mResetEvent.WaitOne(2000))
                     break; // exit thread
                 if (isLyncRunning() && m_currentState == ClientState.Uninitialized)
@@ -133,8 +137,13 @@ namespace TelriRia
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void connectToLync()
         {
+            // The polling thread and the client's sign-in event may both get here; the second one
+            // finds the session signed in already.
+            if (m_currentState == ClientState.SignedIn)
+                return;
             try
             {
                 m_LyncClient = LyncClient.GetClient(false);
@@ -143,6 +152,9 @@ namespace TelriRia
                                                           "Enter");
                 // Hooked before the state check, so a client that is running but not yet signed in
                 // still triggers connectToLync through M_LyncClient_StateChanged once it signs in.
+                // Each handler is unhooked before it is hooked, so that a client got again on a
+                // later poll or reconnect has it once.
+                m_LyncClient.StateChanged -= M_LyncClient_StateChanged;
                 m_LyncClient.StateChanged += M_LyncClient_StateChanged;
 
                 if (m_LyncClient != null && m_LyncClient.State == ClientState.SignedIn)
@@ -156,6 +168,7 @@ namespace TelriRia
                     m_ContactSubscription = m_LyncClient.ContactManager.CreateSubscription();
                     m_lyncCaps = m_LyncClient.Capabilities;
 
+                    m_LyncClient.CapabilitiesChanged -= M_LyncClient_CapabilitiesChanged;
                     m_LyncClient.CapabilitiesChanged += M_LyncClient_CapabilitiesChanged;
 
                     AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG,  this.GetType().Name,
@@ -178,6 +191,8 @@ namespace TelriRia
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_ERROR,  this.GetType().Name,
                                                           System.Reflection.MethodBase.GetCurrentMethod().Name,
                                                           "Exception in Lync connection: " + ex.Message);
+                // Back to Uninitialized, so the polling loop connects again.
+                cleanUpConnection();
             }
         }
 
@@ -217,16 +232,20 @@ namespace TelriRia
             formatContactAndsend(m_LyncClient.Self.Contact, m_contactId);
             OnAvailabilityChanged(m_LyncClient.Self.Contact);
             OnCapabilitiesChanged(m_LyncClient.Self.Contact);
+            m_LyncClient.Self.Contact.ContactInformationChanged -= Contact_ContactInformationChanged;
             m_LyncClient.Self.Contact.ContactInformationChanged += Contact_ContactInformationChanged;
             m_ContactSubscription.AddContact(m_LyncClient.Self.Contact);
             // Subscribe is called again after each change to the contact set so the subscription
             // covers the current contacts.
             m_ContactSubscription.Subscribe(ContactSubscriptionRefreshRate.Low, m_ContactInformationTypes);
+            m_LyncClient.ContactManager.GroupAdded -= ContactManager_GroupAdded;
             m_LyncClient.ContactManager.GroupAdded += ContactManager_GroupAdded;
 
             foreach (Group group in m_LyncClient.ContactManager.Groups)
             {
+                group.ContactAdded -= _Group_ContactAdded;
                 group.ContactAdded += _Group_ContactAdded;
+                group.ContactRemoved -= _Group_ContactRemoved;
                 group.ContactRemoved += _Group_ContactRemoved;
                 GetGroupContacts(group);
             }
@@ -356,7 +375,7 @@ namespace TelriRia
             {
                 OnAvailabilityChanged((Contact)sender);
             }
-            else if (e.ChangedContactInformation.Any(x => x.Equals(ContactInformationType.Capabilities)))
+            if (e.ChangedContactInformation.Any(x => x.Equals(ContactInformationType.Capabilities)))
             {
                 OnCapabilitiesChanged((Contact)sender);
             }
@@ -364,7 +383,8 @@ namespace TelriRia
 
         private void OnCapabilitiesChanged(Contact contact)
         {
-            if (m_LyncClient.State != ClientState.SignedIn)
+            // A change may still arrive after cleanUpConnection has dropped the client.
+            if (m_LyncClient == null || m_LyncClient.State != ClientState.SignedIn)
                 return;
 
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG,  this.GetType().Name,
@@ -390,7 +410,7 @@ namespace TelriRia
 
         private void OnAvailabilityChanged(Contact contact)
         {
-            if (m_LyncClient.State != ClientState.SignedIn)
+            if (m_LyncClient == null || m_LyncClient.State != ClientState.SignedIn)
                 return;
 
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG,  this.GetType().Name,
@@ -420,6 +440,8 @@ namespace TelriRia
             foreach (Contact contact in group)
             {
                 formatContactAndsend(contact, m_contactId);
+                // A contact in several groups, or got again after a reconnect, keeps one handler.
+                contact.ContactInformationChanged -= Contact_ContactInformationChanged;
                 contact.ContactInformationChanged += Contact_ContactInformationChanged;
                 m_ContactSubscription.AddContact(contact);
             }
@@ -449,6 +471,8 @@ namespace TelriRia
             // The match is on the process name without extension; any running instance counts,
             // whether or not it is signed in.
             Process[] ps = Process.GetProcessesByName("lync");
+            foreach (Process p in ps)
+                p.Dispose();
             if (0 == ps.Length)
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG,  this.GetType().Name,
@@ -618,7 +642,10 @@ namespace TelriRia
         }
         public override void clearConnection()
         {
+            // Ends the polling loops of both this wrapper and its communicator connection.
+            mResetEvent.Set();
             cleanUpConnection();
+            m_WsWrapper.clearConnection();
         }
         public override bool isClientRunning()
         {

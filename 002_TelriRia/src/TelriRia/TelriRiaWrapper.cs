@@ -93,6 +93,7 @@ namespace TelriRia
         /// </summary>
         private void initwebsocket()
         {
+            mResetEvent.Reset();
             m_communicatorThread = new Thread(startConnection);
             m_communicatorThread.Start();
         }
@@ -122,7 +123,7 @@ namespace TelriRia
         private void startConnection()
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, GetType().Name, MethodInfo.GetCurrentMethod().Name, "Enter");
-            // Polls every 2 seconds for as long as mResetEvent stays unset. A connect is tried
+            // Polls every 2 seconds until clearConnection sets mResetEvent. A connect is tried
             // only when the socket is null, the session id is empty and the state is Disconnected.
             // cleanUpConnection restores all three, so after any failure or close the next tick
             // reconnects.
@@ -208,20 +209,25 @@ namespace TelriRia
                 myReq.ContentType = "application/json; charset=UTF-8";
                 myReq.ContentLength = data.Length;
 
-                myReq.GetRequestStream().Write(data, 0, data.Length);
+                using (Stream requestStream = myReq.GetRequestStream())
+                    requestStream.Write(data, 0, data.Length);
 
                 using (StreamReader reader = new StreamReader(((HttpWebResponse)myReq.GetResponse()).GetResponseStream()))
                 {
                     var str = reader.ReadToEnd();
                     // The session id is the first GUID-shaped token in the reply, with hyphens
-                    // optional. If nothing matches, no channel is opened. The state then stays
-                    // Connecting and the polling loop does not retry.
+                    // optional. If nothing matches, no channel is opened and everything is reset,
+                    // so the polling loop tries again.
                     Regex regex = new Regex(@"[0-9a-f]{8}-?[0-9a-f]{4}-?4[0-9a-f]{3}-?[89ab][0-9a-f]{3}-?[0-9a-f]{12}", RegexOptions.IgnoreCase);
                     if (regex.IsMatch(str))
                     {
                         m_strSessionId = regex.Match(str).ToString();
                         AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, GetType().Name, MethodInfo.GetCurrentMethod().Name, "Got session id: " + m_strSessionId);
                         startChannel();
+                    }
+                    else
+                    {
+                        cleanUpConnection();
                     }
                 }
             }
@@ -552,6 +558,10 @@ namespace TelriRia
             catch (Exception e)
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_ERROR, GetType().Name, MethodInfo.GetCurrentMethod().Name, "Exception in HttpWebRequest callback : " + e.Message);
+                // An error status still comes with a response, which is closed here.
+                WebException webException = e as WebException;
+                if (webException != null && webException.Response != null)
+                    webException.Response.Close();
             }
         }
 
@@ -690,6 +700,7 @@ namespace TelriRia
 
         public override void clearConnection()
         {
+            mResetEvent.Set();
             cleanUpConnection();
         }
 
