@@ -1,5 +1,5 @@
 // Stand-in for the Lync client SDK assembly Microsoft.Lync.Model.dll, which no registry serves.
-// Used by 002_TelriRia's MELMEFENLyncWrapper (TelriRia.dll and the gateway's Lync mode); it holds
+// Used by TelriRia's MELMEFENLyncWrapper (TelriRia.dll and the gateway's Lync mode); it holds
 // only the types and members that file uses. Group is a class in Microsoft.Lync.Model and
 // GroupCollectionChangedEventArgs is nested in it, so that both "Group" (under
 // "using Microsoft.Lync.Model;") and "Microsoft.Lync.Model.Group.GroupCollectionChangedEventArgs"

@@ -37,7 +37,7 @@ namespace OutlookPresenceGw.Tests
         [Fact]
         public void RegisterExtractsFenriTraAndWritesTheLocalServerRegistration()
         {
-            byte[] built = File.ReadAllBytes(Path.Combine(ChildProcess.Root, "001_OutlookPresenceGw/bin/FenriTra/Debug/net48/FenriTra.dll"));
+            byte[] built = File.ReadAllBytes(Path.Combine(ChildProcess.Root, "OutlookPresenceGw/bin/FenriTra/Debug/net48/FenriTra.dll"));
             using (var resource = typeof(MELMEFENPresenceGwInterface).Assembly.GetManifestResourceStream("OutlookPresenceGw.FenriTra.dll"))
             {
                 var embedded = new MemoryStream();
@@ -48,7 +48,7 @@ namespace OutlookPresenceGw.Tests
             string dir = Temp();
             try
             {
-                foreach (string file in Directory.GetFiles(Path.Combine(ChildProcess.Root, "001_OutlookPresenceGw/bin/Debug/net48")))
+                foreach (string file in Directory.GetFiles(Path.Combine(ChildProcess.Root, "OutlookPresenceGw/bin/Debug/net48")))
                     File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
                 string exe = Path.Combine(dir, "OutlookPresenceGw.exe"), dll = Path.Combine(dir, "FenriTra.dll");
                 File.Delete(dll);
