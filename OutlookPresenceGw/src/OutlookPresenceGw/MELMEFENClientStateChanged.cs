@@ -9,13 +9,13 @@ namespace OutlookPresenceGw
         ClientState m_newState;
         ClientState m_oldState;
 
-        public MELMEFENClientStateChanged(ClientState OldState, ClientState NewState)
+        public MELMEFENClientStateChanged(ClientState oldState, ClientState newState)
             : base()
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                                 System.Reflection.MethodInfo.GetCurrentMethod().Name, " MELMEFENClientStateChanged ");
-            this.m_oldState = OldState;
-            this.m_newState = NewState;
+            this.m_oldState = oldState;
+            this.m_newState = newState;
         }
         public ClientState NewState
         {

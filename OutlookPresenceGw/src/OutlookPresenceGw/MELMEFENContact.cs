@@ -22,9 +22,9 @@ namespace OutlookPresenceGw
         /// </summary>
         public class MELMEFENContactFactory
         {
-            public static MELMEFENContact createMELMEFENContact(ContactManager contMgrcontMgr, MELMEFENContactAttributes attri)
+            public static MELMEFENContact createMELMEFENContact(ContactManager contactMgr, MELMEFENContactAttributes attributes)
             {
-                return new MELMEFENContact(contMgrcontMgr, attri);
+                return new MELMEFENContact(contactMgr, attributes);
             }
         }
 
@@ -36,18 +36,18 @@ namespace OutlookPresenceGw
         public event _IContactEvents_OnUriChangedEventHandler OnUriChanged;
 
         /// <summary>
-        /// Adds a "sip:" prefix to the stored URI when it has none. The attributes object is kept
-        /// by reference, so the caller's instance is changed as well. A null URI throws here.
+        /// Adds a "sip:" prefix to the stored URI when it has none. The attributes are a struct, so
+        /// only this contact's copy gets the prefix. A null URI throws here.
         /// </summary>
-        private MELMEFENContact(ContactManager contMgrcontMgr, MELMEFENContactAttributes attri)
+        private MELMEFENContact(ContactManager contactMgr, MELMEFENContactAttributes attributes)
         {
-            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "for uri: " + attri._ContactUri);
-            m_ContactAttr = attri;
+            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "for uri: " + attributes._ContactUri);
+            m_ContactAttr = attributes;
             if (!m_ContactAttr._ContactUri.Contains("sip:"))
             {
                 m_ContactAttr._ContactUri = "sip:" + m_ContactAttr._ContactUri;
             }
-            m_pContactMgr = contMgrcontMgr;
+            m_pContactMgr = contactMgr;
             m_cSetting = new MELMEFENContactSettingDictionary(this);
 
         }
@@ -208,8 +208,7 @@ namespace OutlookPresenceGw
         /// </summary>
         public void SetContactAttributes(MELMEFENContactAttributes _contactAttr)
         {
-            // Copies field by field into the existing attributes object instead of replacing the
-            // reference. Holders of _contactAttributes therefore keep seeing current data.
+            // Copies field by field into this contact's own attributes.
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "for contact uri: "+_contactAttr._ContactUri);
 
             m_ContactAttr._Address = _contactAttr._Address;
@@ -410,14 +409,14 @@ namespace OutlookPresenceGw
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "for " + m_ContactAttr._ContactUri);
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "_contactInformationTypes = " +_contactInformationTypes.ToString());
             
-            MELMEFENClientContactInformationDictionary _contInfoDictionay = new MELMEFENClientContactInformationDictionary();
+            MELMEFENClientContactInformationDictionary contInfoDictionary = new MELMEFENClientContactInformationDictionary();
 
             foreach (FenriTra.ContactInformationType InfoType in _contactInformationTypes)
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "_contactInformationTypes = " + InfoType.ToString());
-                _contInfoDictionay[InfoType] = this.GetContactInformation(InfoType);
+                contInfoDictionary[InfoType] = this.GetContactInformation(InfoType);
             }
-            return _contInfoDictionay;
+            return contInfoDictionary;
         }
 
         /// <summary>
@@ -527,17 +526,14 @@ namespace OutlookPresenceGw
                 case FenriTra.ContactInformationType.ucPresenceEmailAddresses:
                     // Element 0 is the lower-cased URI without "sip:", element 1 the stored email,
                     // which may be null.
-                    string[] s = new string[2] { Uri.ToLower().Replace("sip:", string.Empty), m_ContactAttr._Email };
-                    return s;
+                    return new string[2] { Uri.ToLower().Replace("sip:", string.Empty), m_ContactAttr._Email };
                 case FenriTra.ContactInformationType.ucPresenceInstantMessageAddresses:
                     // Unlike the email cases, the original case of the URI is kept here.
-                    string[] s1 = new string[1] { Uri.Replace("sip:", string.Empty) };
-                    return s1;
+                    return new string[1] { Uri.Replace("sip:", string.Empty) };
                 case FenriTra.ContactInformationType.ucPresenceSourceNetwork:
                     return FenriTra.SourceNetworkType.ucSourceNetworkFederatedEnterprise;
                 case FenriTra.ContactInformationType.ucPresenceCustomActivity:
-                    string[] s2 = new string[1] { m_ContactAttr._strPresenceStatus};
-                    return s2;
+                    return new string[1] { m_ContactAttr._strPresenceStatus};
                 case FenriTra.ContactInformationType.ucPresenceCurrentCalendarState:
                     return FenriTra.ContactCalendarState.ucCalendarStateAvailable;
                 case FenriTra.ContactInformationType.ucPresenceNextCalendarState:

@@ -22,11 +22,11 @@ namespace OutlookPresenceGw
         /// <summary>
         /// The arguments are stored as given, with no null or range checks.
         /// </summary>
-        public MELMEFENContactEndpoint(string _disName, string _uri, ContactEndpointType _endPointType, int _caps)
+        public MELMEFENContactEndpoint(string _dispName, string _uri, ContactEndpointType _endPointType, int _caps)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                 System.Reflection.MethodBase.GetCurrentMethod().Name, "Constructor called");
-            m_dispName = _disName;
+            m_dispName = _dispName;
             m_URI = _uri;
             m_ContEndPntType = _endPointType;
             m_caps = _caps;

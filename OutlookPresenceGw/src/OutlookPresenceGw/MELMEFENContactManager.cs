@@ -22,7 +22,7 @@ namespace OutlookPresenceGw
 
         private IMClientGroupCollection m_groupCollections;
         private MELMEFENContact m_selfContact;
-        private MELMEFENContactSubcription m_contactSubCription;
+        private MELMEFENContactSubcription m_contactSubscription;
 
         public event FenriTra._IContactManagerEvents_OnGroupAddedEventHandler OnGroupAdded;
         public event FenriTra._IContactManagerEvents_OnGroupRemovedEventHandler OnGroupRemoved;
@@ -38,8 +38,7 @@ namespace OutlookPresenceGw
 
         private MELMEFENContact createMELMEFENContact(MELMEFENContactAttributes _contactAttr)
         {
-            MELMEFENContact newContact = MELMEFENContact.MELMEFENContactFactory.createMELMEFENContact(this, _contactAttr);
-            return newContact;
+            return MELMEFENContact.MELMEFENContactFactory.createMELMEFENContact(this, _contactAttr);
         }
 
         /// <summary>
@@ -159,7 +158,7 @@ namespace OutlookPresenceGw
                 existContact = createMELMEFENContact(_contactAttr);
                 // Cannot throw on a duplicate key, because the ID was checked as absent above.
                 m_ContactCollection.Add(_contactAttr._ContactID, existContact);
-                m_contactSubCription.AddContact(existContact);
+                m_contactSubscription.AddContact(existContact);
 
                 // Remove-then-Add moves a jid that still points at an older ID onto this contact.
                 // The older contact stays in the collection but can no longer be reached by that
@@ -199,8 +198,7 @@ namespace OutlookPresenceGw
                 }
 
                 // Presence is copied from the stored contact into the incoming attributes, so
-                // refreshing the contact data keeps the availability already shown. This also
-                // changes the caller's _contactAttr object.
+                // refreshing the contact data keeps the availability already shown.
                 _contactAttr._strPresenceStatus = existContact._contactAttributes._strPresenceStatus;
                 _contactAttr._PresenceState = existContact._contactAttributes._PresenceState;
 
@@ -230,7 +228,7 @@ namespace OutlookPresenceGw
         {
             if (m_ContactCollection.ContainsKey(_contactID))
             {
-                m_contactSubCription.RemoveContact(m_ContactCollection[_contactID]);
+                m_contactSubscription.RemoveContact(m_ContactCollection[_contactID]);
 
                 // The jid entry is removed only while it still points at this ID, as with the
                 // e-mail: a newer contact may have taken the jid over.
@@ -251,7 +249,7 @@ namespace OutlookPresenceGw
                 // contact afterwards.
                 long id = m_jidToID[_jid];
                 m_jidToID.Remove(_jid);
-                m_contactSubCription.RemoveContact(m_ContactCollection[id]);
+                m_contactSubscription.RemoveContact(m_ContactCollection[id]);
                 removeEmailMapping(m_ContactCollection[id], id);
                 m_ContactCollection.Remove(id);
             }
@@ -277,10 +275,10 @@ namespace OutlookPresenceGw
         /// The self contact is not added to the ID, jid or e-mail maps, so URI lookups do not find
         /// it.
         /// </summary>
-        public void setSelfContact(MELMEFENContact tmpContact)
+        public void setSelfContact(MELMEFENContact selfContact)
         {
-            m_selfContact = tmpContact;
-            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "For " + tmpContact._contactAttributes._ContactUri);
+            m_selfContact = selfContact;
+            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "For " + selfContact._contactAttributes._ContactUri);
         }
 
         /// <summary>
@@ -288,10 +286,10 @@ namespace OutlookPresenceGw
         /// </summary>
         public void changePresenceForAllContact()
         {
-            foreach(System.Collections.Generic.KeyValuePair<long, MELMEFENContact> tmpContact in m_ContactCollection)
+            foreach(System.Collections.Generic.KeyValuePair<long, MELMEFENContact> contactEntry in m_ContactCollection)
             {
-                tmpContact.Value.setContactAttribute(MELMEFENContactAttributesType.PresenceState, FenriTra.ContactAvailability.ucAvailabilityNone);
-                tmpContact.Value.ContactInformationChanged();
+                contactEntry.Value.setContactAttribute(MELMEFENContactAttributesType.PresenceState, FenriTra.ContactAvailability.ucAvailabilityNone);
+                contactEntry.Value.ContactInformationChanged();
             }
         }
 
@@ -304,9 +302,9 @@ namespace OutlookPresenceGw
             OnGroupRemoved = null;
             OnSearchProviderStateChanged = null;
 
-            foreach (System.Collections.Generic.KeyValuePair<long, MELMEFENContact> tmpContact in m_ContactCollection)
+            foreach (System.Collections.Generic.KeyValuePair<long, MELMEFENContact> contactEntry in m_ContactCollection)
             {
-                tmpContact.Value.refreshAllEventHandler();
+                contactEntry.Value.refreshAllEventHandler();
             }
         }
 
@@ -327,8 +325,8 @@ namespace OutlookPresenceGw
             m_groupCollections = new IMClientGroupCollection(this);
             // A new subscription replaces the old one, so contacts added before the reset are not
             // carried over to it.
-            m_contactSubCription = new MELMEFENContactSubcription();
-            m_contactSubCription.Subscribe(FenriTra.ContactSubscriptionRefreshRate.ucSubscriptionFreshnessHigh,
+            m_contactSubscription = new MELMEFENContactSubcription();
+            m_contactSubscription.Subscribe(FenriTra.ContactSubscriptionRefreshRate.ucSubscriptionFreshnessHigh,
                 new FenriTra.ContactInformationType[] {
                                     FenriTra.ContactInformationType.ucPresenceAvailability,
                                     FenriTra.ContactInformationType.ucPresenceActivityId,
@@ -381,7 +379,7 @@ namespace OutlookPresenceGw
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, "Enter");
             // Every call returns the one shared subscription created by the last reset, not a new
             // object.
-            return m_contactSubCription;
+            return m_contactSubscription;
         }
 
         /// <summary>
@@ -458,7 +456,7 @@ namespace OutlookPresenceGw
             {
                 if (_contactsAndGroupsCallback is FenriTra._IContactsAndGroupsCallback)
                 {
-                    FenriTra._IContactsAndGroupsCallback callBck = (FenriTra._IContactsAndGroupsCallback)_contactsAndGroupsCallback;
+                    FenriTra._IContactsAndGroupsCallback callback = (FenriTra._IContactsAndGroupsCallback)_contactsAndGroupsCallback;
                     // Unlike GetContactByUri, the lookup string is used as given, so a "sip:"
                     // prefix makes the lookup fail.
                     MELMEFENContact contactToreturn = getMELMEFENContactByJID(_lookupString);
@@ -479,7 +477,7 @@ namespace OutlookPresenceGw
                     {
                         try
                         {
-                            callBck.OnLookup(this, contactToreturn, localAsyOpr);
+                            callback.OnLookup(this, contactToreturn, localAsyOpr);
                         }
                         catch(Exception e)
                         {

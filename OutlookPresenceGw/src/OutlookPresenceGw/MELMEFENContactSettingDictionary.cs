@@ -12,15 +12,15 @@ namespace OutlookPresenceGw
     [ComVisible(true)]
     public class MELMEFENContactSettingDictionary : FenriTra.ContactSettingDictionary, FenriTra.IContactSettingDictionary
     {
-        private Dictionary<FenriTra.ContactSetting, object> m_ContactInfoDetails = new Dictionary<FenriTra.ContactSetting, object>();
+        private Dictionary<FenriTra.ContactSetting, object> m_ContactSettings = new Dictionary<FenriTra.ContactSetting, object>();
 
         public MELMEFENContactSettingDictionary(MELMEFENContact _mycontact)
         {
             // All three settings map to the contact object itself, so Count starts at 3 and each
             // value is that same MELMEFENContact.
-            m_ContactInfoDetails[FenriTra.ContactSetting.ucContactSource] = _mycontact;
-            m_ContactInfoDetails[FenriTra.ContactSetting.ucContactAccessLevel] = _mycontact;
-            m_ContactInfoDetails[FenriTra.ContactSetting.ucContactDefaultContactEndpoint] = _mycontact;
+            m_ContactSettings[FenriTra.ContactSetting.ucContactSource] = _mycontact;
+            m_ContactSettings[FenriTra.ContactSetting.ucContactAccessLevel] = _mycontact;
+            m_ContactSettings[FenriTra.ContactSetting.ucContactDefaultContactEndpoint] = _mycontact;
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Constructor called");
         }
         #region IContactSettingDictionary Members
@@ -31,7 +31,7 @@ namespace OutlookPresenceGw
             get
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
-                return m_ContactInfoDetails.Count; 
+                return m_ContactSettings.Count; 
             }
         }
 
@@ -41,7 +41,7 @@ namespace OutlookPresenceGw
             get
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
-                List<ContactSetting> keys = new List<ContactSetting>(m_ContactInfoDetails.Keys);
+                List<ContactSetting> keys = new List<ContactSetting>(m_ContactSettings.Keys);
                 // Builds a new array on each call. GetKeyAt and GetValueAt pair key i with value i
                 // because both copies come from the same dictionary enumeration order.
                 return keys.ToArray(); 
@@ -54,8 +54,8 @@ namespace OutlookPresenceGw
             get
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
-                List<object> keys = new List<object>(m_ContactInfoDetails.Values);
-                return keys.ToArray(); 
+                List<object> values = new List<object>(m_ContactSettings.Values);
+                return values.ToArray(); 
             }
         }
 
@@ -67,13 +67,13 @@ namespace OutlookPresenceGw
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
                 // An absent key throws KeyNotFoundException, so use TryGetValue when the key may
                 // be missing.
-                return m_ContactInfoDetails[_key];
+                return m_ContactSettings[_key];
             }
             set
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
                 // Adds the key if absent and overwrites it if present, so Count can grow past 3.
-                m_ContactInfoDetails[_key] = value; 
+                m_ContactSettings[_key] = value; 
             }
         }
 
@@ -81,7 +81,7 @@ namespace OutlookPresenceGw
         public bool ContainsKey(ContactSetting _key)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Enter");
-            return m_ContactInfoDetails.ContainsKey(_key);
+            return m_ContactSettings.ContainsKey(_key);
         }
 
         /** Retrieves a key at a specified index. */
@@ -118,12 +118,12 @@ namespace OutlookPresenceGw
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Enter");
             _value = null;
             // A missing key returns false and leaves _value null.
-            if (!m_ContactInfoDetails.ContainsKey(_key))
+            if (!m_ContactSettings.ContainsKey(_key))
             {
                 return false;
             }
 
-            _value = m_ContactInfoDetails[_key];
+            _value = m_ContactSettings[_key];
             return true;
         }
         #endregion

@@ -14,7 +14,7 @@ namespace OutlookPresenceGw
         private List<Contact> m_subscribedContacts;
         ContactInformationType[] m_lastContInfoTypes = { ContactInformationType.ucPresenceOffice, ContactInformationType.ucPresenceDisplayName,
             ContactInformationType.ucPresenceWorkPhoneNumber, ContactInformationType.ucPresenceCellPhoneNumber };
-        ContactSubscriptionRefreshRate m_lastSybRefRate = ContactSubscriptionRefreshRate.ucSubscriptionFreshnessHigh;
+        ContactSubscriptionRefreshRate m_lastSubRefreshRate = ContactSubscriptionRefreshRate.ucSubscriptionFreshnessHigh;
 
         public MELMEFENContactSubcription()
         {
@@ -56,11 +56,11 @@ namespace OutlookPresenceGw
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                 System.Reflection.MethodInfo.GetCurrentMethod().Name,"");
-                return m_lastSybRefRate;
+                return m_lastSubRefreshRate;
             }
             set
             {
-                m_lastSybRefRate = value;
+                m_lastSubRefreshRate = value;
 
             }
         }
