@@ -26,7 +26,7 @@ namespace OutlookPresenceGw
         int m_sessionCapabilities = 0;
         private static BTBCIMClient m_melmefenImClient;
         private static readonly object m_instanceLock = new object();
-        private ConversationManager m_converSationMgr;
+        private ConversationManager m_conversationMgr;
         private BTBCIMSelf m_Self;
         private MELMEFENContactManager m_ContactMgr;
         private MELMEFENContact m_MELMEFENSelfContact;
@@ -38,7 +38,7 @@ namespace OutlookPresenceGw
         /// The default capability set has six flags. Only the Capabilities setter changes it;
         /// capability numbers from the service are kept in m_sessionCapabilities instead.
         /// </summary>
-        private LyncClientCapabilityTypes m_sessCapabilities = (LyncClientCapabilityTypes.RemoteAppSharing | LyncClientCapabilityTypes.Messaging | LyncClientCapabilityTypes.AudioCalling | LyncClientCapabilityTypes.VideoCalling | LyncClientCapabilityTypes.P2PDataCollaboration | LyncClientCapabilityTypes.FileTransfer);
+        private LyncClientCapabilityTypes m_capabilities = (LyncClientCapabilityTypes.RemoteAppSharing | LyncClientCapabilityTypes.Messaging | LyncClientCapabilityTypes.AudioCalling | LyncClientCapabilityTypes.VideoCalling | LyncClientCapabilityTypes.P2PDataCollaboration | LyncClientCapabilityTypes.FileTransfer);
         private DeviceManager m_deviceManager;
         private DelegatorClient[] m_delegatorClients;
         private Utilities m_utilities;
@@ -152,12 +152,11 @@ namespace OutlookPresenceGw
                     int curVal = (int)key.GetValue("UpAndRunning");
                     AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "UpAndRunning registry value: " + curVal);
                     // While this product is the default provider, UpAndRunning is forced back to
-                    // On whenever something else changes it. The literal 2 written below must stay
-                    // equal to m_constImProviderOn.
+                    // On whenever something else changes it.
                     if (curVal != m_constImProviderOn)
                     {
                         AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "Setting UpAndRunning registry value: " + m_constImProviderOn);
-                        key.SetValue("UpAndRunning", 2, Microsoft.Win32.RegistryValueKind.DWord);
+                        key.SetValue("UpAndRunning", m_constImProviderOn, Microsoft.Win32.RegistryValueKind.DWord);
                         key.Close();
                     }
                 }
@@ -191,11 +190,11 @@ namespace OutlookPresenceGw
         /// <summary>
         /// Initialize registering self contact
         /// </summary>
-        /// <param name="tmpContact"></param>
-        public void initSelfContact(MELMEFENContact tmpContact)
+        /// <param name="selfContact"></param>
+        public void initSelfContact(MELMEFENContact selfContact)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "Enter");
-            m_MELMEFENSelfContact = tmpContact;
+            m_MELMEFENSelfContact = selfContact;
             m_ContactMgr.setSelfContact(m_MELMEFENSelfContact);
             m_Self = new BTBCIMSelf(m_MELMEFENSelfContact);
             // The arguments are empty because SignIn does not read its user, password, callback or
@@ -211,7 +210,7 @@ namespace OutlookPresenceGw
 
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "BTBCIMCLient constructor");
             m_ContactMgr = new MELMEFENContactManager();
-            m_converSationMgr = new MELMEFENConversationMgr();
+            m_conversationMgr = new MELMEFENConversationMgr();
             MELMEFENEventsWrapper m_observer = new MELMEFENEventsWrapper(m_ContactMgr);
             byte[] plainSPPluginGuidHash = new DataObfuscatorTea(new uint[4] { 0x00000000, 0x00000000, 0x00000000, 0x00000000 }, 0x9E3779B9, 0xC6EF3720).Deobfuscate(m_pluginGuidHash);
             int plainBytesLength = Array.IndexOf<byte>(plainSPPluginGuidHash, 0);
@@ -263,8 +262,8 @@ namespace OutlookPresenceGw
         {
             get
             {
-                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, m_converSationMgr.ToString());
-                return m_converSationMgr;
+                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, m_conversationMgr.ToString());
+                return m_conversationMgr;
             }
 
         }
@@ -348,13 +347,13 @@ namespace OutlookPresenceGw
         {
             get
             {
-                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, m_sessCapabilities.ToString());
-                return m_sessCapabilities;
+                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, m_capabilities.ToString());
+                return m_capabilities;
             }
             set
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, value.ToString());
-                m_sessCapabilities = value;
+                m_capabilities = value;
             }
         }
 
@@ -429,14 +428,14 @@ namespace OutlookPresenceGw
                 StartRegistryMonitor();
 
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_INFO, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "Sign-in With capabilities " + m_sessionCapabilities);
-                ClientState tempState = m_clientState;
+                ClientState previousState = m_clientState;
                 m_clientState = ClientState.ucClientStateSignedIn;
                 // A state event and a zero status code come only when the state actually changes,
                 // so a second call in the same state returns an operation with its status code
                 // untouched.
-                if (tempState != m_clientState)
+                if (previousState != m_clientState)
                 {
-                    MELMEFENClientStateChanged eventData = new MELMEFENClientStateChanged(tempState, m_clientState);
+                    MELMEFENClientStateChanged eventData = new MELMEFENClientStateChanged(previousState, m_clientState);
                     StateChanged(this, eventData);
                     asynOpr.StatusCode = 0;
                 }
@@ -472,10 +471,10 @@ namespace OutlookPresenceGw
                 // Contacts are cleared before subscribers hear about the signed-out state, so
                 // handlers of that event see an empty contact list.
                 m_ContactMgr.resetContactManager();
-                ClientState tempState = m_clientState;
+                ClientState previousState = m_clientState;
                 m_clientState = ClientState.ucClientStateSignedOut;
                 asynOpr.StatusCode = 0;
-                StateChanged(this, new MELMEFENClientStateChanged(tempState, m_clientState));
+                StateChanged(this, new MELMEFENClientStateChanged(previousState, m_clientState));
 
                 // The monitor is stopped before the Off value is written; otherwise OnRegChanged
                 // could see a value other than On for this product's key and write On straight
@@ -539,13 +538,13 @@ namespace OutlookPresenceGw
             // Shutdown only changes the state and raises the event. The signed-in flag, the
             // registry monitor and the provider value are left as they are, and the event fires
             // again on repeated calls.
-            ClientState tempState = m_clientState;
+            ClientState previousState = m_clientState;
             m_clientState = ClientState.ucClientStateShuttingDown;
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "Shut down");
             MELMEFENAsynOpr asynOpr = new MELMEFENAsynOpr();
             asynOpr.AsyncState = this;
             asynOpr.StatusCode = 0;
-            StateChanged(this, new MELMEFENClientStateChanged(tempState, m_clientState));
+            StateChanged(this, new MELMEFENClientStateChanged(previousState, m_clientState));
             return asynOpr;
         }
 
@@ -714,11 +713,11 @@ namespace OutlookPresenceGw
         /// </summary>
         internal class MELMEFENEventsWrapper : MELMEFENApiObserverWrapper
         {
-            MELMEFENContactManager m_refCntMgr;
+            MELMEFENContactManager m_contactManager;
 
-            public MELMEFENEventsWrapper(MELMEFENContactManager cntMgr)
+            public MELMEFENEventsWrapper(MELMEFENContactManager contactManager)
             {
-                m_refCntMgr = cntMgr;
+                m_contactManager = contactManager;
             }
 
             public override void connectionStateChange(int connState)
@@ -731,7 +730,7 @@ namespace OutlookPresenceGw
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "ContactID: " + contactID + "  Presence state: " + prasenState);
                 // The service's presence number is mapped to the Microsoft presence status before
                 // it is stored on the contact.
-                m_refCntMgr.modifyContactAttribute(contactID, MELMEFENContactAttributesType.PresenceState, MELMEFENHelper.MELMEFENStatusTo_MSFT_PresenceStatus(prasenState));
+                m_contactManager.modifyContactAttribute(contactID, MELMEFENContactAttributesType.PresenceState, MELMEFENHelper.MELMEFENStatusTo_MSFT_PresenceStatus(prasenState));
             }
 
             public override void contactProperties(int contactId, System.Collections.Generic.Dictionary<string, string> props, int communicationCapabilities)
@@ -747,7 +746,7 @@ namespace OutlookPresenceGw
                     MELMEFENContactAttributes cntAttributes = MELMEFENHelper.getContactPropertiesFromDictionary(props);
                     cntAttributes._ContactID = contactId;
                     cntAttributes._CommunicationCapabilities = communicationCapabilities;
-                    var currentContact = m_refCntMgr.AddContactFromCommunicator(cntAttributes);
+                    var currentContact = m_contactManager.AddContactFromCommunicator(cntAttributes);
                     if ((null != currentContact) && (contactId == 0))
                     {
                         // Contact ID 0 is taken as the signed-in user. Reaching it builds the self
@@ -780,7 +779,7 @@ namespace OutlookPresenceGw
             public override void contactRemoved(int contactId)
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodInfo.GetCurrentMethod().Name, "Contact Removed, ID: " + contactId);
-                m_refCntMgr.RemoveContactFromCommunicatorByContactID(contactId);
+                m_contactManager.RemoveContactFromCommunicatorByContactID(contactId);
             }
 
             public override void disconnectReason(int disConnReason)

@@ -11,17 +11,17 @@ namespace OutlookPresenceGw
     public class BTBCIMSelf : Self, ISelf, _ISelfEvents_Event
     {
         MELMEFENContact m_selfContact;
-        MELMEFENAsynOpr m_asynthOpr = new MELMEFENAsynOpr();
+        MELMEFENAsynOpr m_asynOpr = new MELMEFENAsynOpr();
         Dictionary<Phone, object> m_phone = new Dictionary<Phone, object>();
-        Dictionary<AccessPermission, object> m_Accessperm = new Dictionary<AccessPermission, object>();
+        Dictionary<AccessPermission, object> m_accessPermissions = new Dictionary<AccessPermission, object>();
 
         public event _ISelfEvents_OnPhonesChangedEventHandler OnPhonesChanged;
         public event _ISelfEvents_OnResiliencyModeChangedEventHandler OnResiliencyModeChanged;
 
-        public BTBCIMSelf(MELMEFENContact tmpContact)
+        public BTBCIMSelf(MELMEFENContact selfContact)
             : base()
         {
-            m_selfContact = tmpContact;
+            m_selfContact = selfContact;
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, "Constructor called");
         }
@@ -82,8 +82,7 @@ namespace OutlookPresenceGw
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                 System.Reflection.MethodInfo.GetCurrentMethod().Name, "");
-                List<AccessPermission> tmpList = new List<AccessPermission>(m_Accessperm.Keys);
-                return tmpList.ToArray();
+                return new List<AccessPermission>(m_accessPermissions.Keys).ToArray();
             }
         }
         public Phone[] Phones
@@ -92,8 +91,7 @@ namespace OutlookPresenceGw
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                 System.Reflection.MethodInfo.GetCurrentMethod().Name, "");
-                List<Phone> tmpList = new List<Phone>(m_phone.Keys);
-                return tmpList.ToArray();
+                return new List<Phone>(m_phone.Keys).ToArray();
             }
         }
 
@@ -125,9 +123,9 @@ namespace OutlookPresenceGw
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-            MELMEFENContactEndpoint SelfphoneEp = new MELMEFENContactEndpoint(m_selfContact._contactAttributes._DisplayName, _phoneUri, _phoneType,
+            MELMEFENContactEndpoint selfPhoneEndpoint = new MELMEFENContactEndpoint(m_selfContact._contactAttributes._DisplayName, _phoneUri, _phoneType,
                 m_selfContact._contactAttributes._CommunicationCapabilities);
-            BTBCphone tmpPhone = new BTBCphone(SelfphoneEp, _toBePublished);
+            BTBCphone tmpPhone = new BTBCphone(selfPhoneEndpoint, _toBePublished);
             m_phone[tmpPhone] = this;
             return tmpPhone;
         }
@@ -156,25 +154,25 @@ namespace OutlookPresenceGw
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-            return m_asynthOpr;
+            return m_asynOpr;
         }
         public AsynchronousOperation RemovePhone(ContactEndpointType _phoneType, Object _selfCallback, Object _state)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-            return m_asynthOpr;
+            return m_asynOpr;
         }
         public AsynchronousOperation SetPhone(ContactEndpointType _phoneType, string _phoneUri, bool _toBePublished, Object _selfCallback, Object _state)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-            return m_asynthOpr;
+            return m_asynOpr;
         }
         public AsynchronousOperation SetPhones(Phone[] _phones, Object _selfCallback, Object _state)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-            return m_asynthOpr;
+            return m_asynOpr;
         }
     }
 

@@ -10,17 +10,17 @@ namespace OutlookPresenceGw
     [ComVisible(true)]
     public class BTBCphone : Phone, IPhone
     {
-        private ContactEndpoint m_cnpt;
+        private ContactEndpoint m_endpoint;
         private bool m_published;
         /// <summary>
         /// The constructor takes the concrete MELMEFENContactEndpoint, but the Endpoint setter
         /// accepts any ContactEndpoint, so the field may later hold another implementation.
         /// </summary>
-        public BTBCphone(MELMEFENContactEndpoint _endPont, bool _toBePublished)
+        public BTBCphone(MELMEFENContactEndpoint _endPoint, bool _toBePublished)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                 System.Reflection.MethodBase.GetCurrentMethod().Name, "Constructor called");
-            m_cnpt = _endPont;
+            m_endpoint = _endPoint;
             m_published = _toBePublished;
         }
 
@@ -34,13 +34,13 @@ namespace OutlookPresenceGw
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodBase.GetCurrentMethod().Name, "");
-                return m_cnpt;
+                return m_endpoint;
             }
             set
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name,
                     System.Reflection.MethodBase.GetCurrentMethod().Name, "");
-                m_cnpt = value;
+                m_endpoint = value;
             }
         }
         /// <summary>

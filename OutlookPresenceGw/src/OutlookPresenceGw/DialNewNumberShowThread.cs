@@ -13,15 +13,15 @@ namespace OutlookPresenceGw
         public DialNewNumberShowThread()
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-            System.Threading.Thread par = new System.Threading.Thread(CreateDialog);
-            par.SetApartmentState(System.Threading.ApartmentState.STA);
-            par.Start();
+            System.Threading.Thread dialogThread = new System.Threading.Thread(CreateDialog);
+            dialogThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            dialogThread.Start();
         }
         private void CreateDialog()
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-            MELMEFENNewNumberDialFrom uw = new MELMEFENNewNumberDialFrom();
-            uw.Show();
+            MELMEFENNewNumberDialFrom dialog = new MELMEFENNewNumberDialFrom();
+            dialog.Show();
             // Blocks this thread to pump the window's messages. The thread does not end while the
             // dispatcher keeps running.
             System.Windows.Threading.Dispatcher.Run();

@@ -24,9 +24,9 @@ namespace OutlookPresenceGw
             // path, so the file must stay there while it is registered.
             binaryFileName = binaryFileName + "\\" + binaryName;
             // Write out the embedded resource. Note that if the file exists it is overwritten.
-            using (BinaryWriter wrtr = new BinaryWriter(File.Open(binaryFileName, FileMode.Create)))
+            using (BinaryWriter writer = new BinaryWriter(File.Open(binaryFileName, FileMode.Create)))
             {
-                wrtr.Write(dataBuffer);
+                writer.Write(dataBuffer);
             }
             return (binaryFileName);
         }
@@ -34,7 +34,7 @@ namespace OutlookPresenceGw
         {
             try
             {
-                string omsGwBinaryName = extractDLLFromResource("FenriTra.dll");
+                string dllPath = extractDLLFromResource("FenriTra.dll");
                 // /s keeps regsvr32 from showing a dialog, and /u unregisters instead of
                 // registering.
                 string option = bReg ? " /s  " : "  /u  /s  ";
@@ -43,7 +43,7 @@ namespace OutlookPresenceGw
                     StartInfo = new ProcessStartInfo
                     {
                         FileName = Environment.SystemDirectory + "\\regsvr32.exe",
-                        Arguments = option + "\"" + omsGwBinaryName + "\"",
+                        Arguments = option + "\"" + dllPath + "\"",
                         UseShellExecute = false,
                         CreateNoWindow = true,
                         RedirectStandardOutput = true
@@ -59,7 +59,7 @@ namespace OutlookPresenceGw
                 if (bReg == false)
                 {
                     // remove the dll from the file system.
-                    File.Delete(omsGwBinaryName);
+                    File.Delete(dllPath);
                 }
             }
             catch (Exception ex)

@@ -160,19 +160,19 @@ namespace OutlookPresenceGw
             this.Name = "Form1";
             this.ShowInTaskbar = false;
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MELMEFENNewNumberDialFrom_Load);
             this.groupBox1.ResumeLayout(false);
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);
             this.btnCall.DialogResult = DialogResult.OK;
-            Deactivate += new System.EventHandler(this.Form1_Deactivate);
+            Deactivate += new System.EventHandler(this.MELMEFENNewNumberDialFrom_Deactivate);
         }
         #endregion
 
         public System.Windows.Forms.RichTextBox txtPhoneNum;
         public System.Windows.Forms.Panel panel1;
 
-        private void Form1_Deactivate(object sender, System.EventArgs e)
+        private void MELMEFENNewNumberDialFrom_Deactivate(object sender, System.EventArgs e)
         {
             Close();
         }

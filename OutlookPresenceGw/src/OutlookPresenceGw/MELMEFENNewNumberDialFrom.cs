@@ -80,14 +80,14 @@ namespace OutlookPresenceGw
                 System.Reflection.MethodBase.GetCurrentMethod().Name, "Enter");
             
             // ToolTip for not fit Button
-            ToolTip t3 = new ToolTip();
-            t3.SetToolTip(btnVideo, btnVideo.Text);
+            ToolTip videoToolTip = new ToolTip();
+            videoToolTip.SetToolTip(btnVideo, btnVideo.Text);
 
-            ToolTip t2 = new ToolTip();
-            t2.SetToolTip(btnCall, btnCall.Text);
+            ToolTip callToolTip = new ToolTip();
+            callToolTip.SetToolTip(btnCall, btnCall.Text);
 
-            ToolTip t = new ToolTip();
-            t.SetToolTip(btnCallFromPhone, btnCallFromPhone.Text);
+            ToolTip callFromPhoneToolTip = new ToolTip();
+            callFromPhoneToolTip.SetToolTip(btnCallFromPhone, btnCallFromPhone.Text);
 
             btnCall.Text = makeShortIFRequired(btnCall.Text);
             btnCallFromPhone.Text = makeShortIFRequired(btnCallFromPhone.Text);
@@ -111,9 +111,9 @@ namespace OutlookPresenceGw
         /// Puts the borderless popup's top-left corner 50 px left of and 125 px above the cursor,
         /// so it opens next to where the user clicked.
         /// </summary>
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void MELMEFENNewNumberDialFrom_Load(object sender, System.EventArgs e)
         {
-            Deactivate += new System.EventHandler(this.Form1_Deactivate);
+            Deactivate += new System.EventHandler(this.MELMEFENNewNumberDialFrom_Deactivate);
             Left = Cursor.Position.X - (50);
             Top = Cursor.Position.Y - 125;
         }

@@ -185,12 +185,12 @@ namespace OutlookPresenceGw
         /// </summary>
         public int Unlock()
         {
-            int nRet = System.Threading.Interlocked.Decrement(ref m_nLockCnt);
-            if (nRet == 0)
+            int remainingLocks = System.Threading.Interlocked.Decrement(ref m_nLockCnt);
+            if (remainingLocks == 0)
             {
                 PostThreadMessage(m_nMainThreadID, WM_QUIT, UIntPtr.Zero, IntPtr.Zero);
             }
-            return nRet;
+            return remainingLocks;
         }
     }
 }

@@ -153,11 +153,11 @@ namespace OutlookPresenceGw
                     }
                 }
             }
-            catch (Exception innerEx)
+            catch (Exception ex)
             {
                 // Failures here are only traced. The watcher just ends, and the running flag keeps
                 // its value.
-                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "Exception: " + innerEx.Message);
+                AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "Exception: " + ex.Message);
             }
         }
         private void refreshAllEventHandler()
@@ -179,8 +179,8 @@ namespace OutlookPresenceGw
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_INFO, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "GetAuthenticationInfo Returning <autheticationinfo>" + _version);
                 m_bIsOutlookrunning = true;
-                System.Threading.Thread th = new System.Threading.Thread(checkOutlookProcess);
-                th.Start();
+                System.Threading.Thread watcherThread = new System.Threading.Thread(checkOutlookProcess);
+                watcherThread.Start();
                 return "<authenticationinfo>";
             }
             else if (_version == "14.0.0.0")
