@@ -80,8 +80,7 @@ namespace AllaTro
 
             lock (tmpFileLock)
             {
-                string logMessage = "";
-                logMessage = formatLogMessage(msg, className, methodName);
+                string logMessage = formatLogMessage(msg, className, methodName);
                 // Result shape: "yyyy-MM-dd HH:mm:ss,fff: [threadId]: PREFIX Class::Method: msg"
                 // followed by a newline.
                 logMessage = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss,fff: ") + "[" + Thread.CurrentThread.ManagedThreadId + "]: " + m_debugInfo[(int)level] + logMessage;
@@ -216,10 +215,9 @@ namespace AllaTro
                     sw.Write("\n");
                 }
 
-                string tempString = "************* Logging date:" + DateTime.Now.ToString("MM:dd:yyyy") + " *************\n\n";
-                byte[] timestampBytes = Encoding.UTF8.GetBytes(tempString);
+                string banner = "************* Logging date:" + DateTime.Now.ToString("MM:dd:yyyy") + " *************\n\n";
 
-                sw.Write(tempString);
+                sw.Write(banner);
             }
 
             return sw;
@@ -237,7 +235,6 @@ namespace AllaTro
 
             string companyName = ApplicationGlobals.getCompanyName();
             string productName = ApplicationGlobals.getProductName();
-            string tmpString = string.Empty;
 
             try
             {

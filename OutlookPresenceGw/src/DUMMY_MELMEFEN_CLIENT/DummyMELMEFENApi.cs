@@ -21,10 +21,10 @@ namespace DUMMY_MELMEFEN_CLIENT
         /// Set when the listener starts. Any later call to StartMELMEFENClient returns at once
         /// instead of binding the port a second time.
         /// </summary>
-        private static bool m_serverRuning = false;
+        private static bool m_serverRunning = false;
 
-        public DummyMELMEFENApi(TelriRia.MELMEFENApiObserverWrapper tmp) {
-            m_dummyObserver = tmp;
+        public DummyMELMEFENApi(TelriRia.MELMEFENApiObserverWrapper observer) {
+            m_dummyObserver = observer;
         }
 
         // Only lets the notification dictionary and the types it is made of through
@@ -73,11 +73,11 @@ namespace DUMMY_MELMEFEN_CLIENT
 
         public static void StartMELMEFENClient()
         {
-            if (m_serverRuning) {
+            if (m_serverRunning) {
                 return;
             }
 
-            m_serverRuning = true;
+            m_serverRunning = true;
 
             // Listens on every local interface, port 7777. Senders must use this port.
             TcpListener tcpListener = new TcpListener(IPAddress.Any, 7777);
@@ -108,29 +108,29 @@ namespace DUMMY_MELMEFEN_CLIENT
                             break; // client has disconnected
                         }
 
-                        int bytes2Rx = BitConverter.ToInt32(data, 0);
+                        int payloadLength = BitConverter.ToInt32(data, 0);
                         // A zero, negative or oversized length ends this connection rather than
                         // reading into the buffer.
-                        if (bytes2Rx <= 0 || bytes2Rx > data.Length) {
+                        if (payloadLength <= 0 || payloadLength > data.Length) {
                             break; // length prefix does not fit the receive buffer
                         }
                         
-                        bytesRead = stream.Read(data, 0, bytes2Rx);
+                        bytesRead = stream.Read(data, 0, payloadLength);
                         if (bytesRead==0) {
                             break; // client has disconnected
                         }
 
                         // Read may return fewer bytes than requested, so this loops until the
                         // whole payload is in.
-                        while (bytesRead != bytes2Rx)
+                        while (bytesRead != payloadLength)
                         {
-                            int result1 = stream.Read(data, bytesRead, bytes2Rx - bytesRead);
-                            if (result1 == 0)
+                            int chunkRead = stream.Read(data, bytesRead, payloadLength - bytesRead);
+                            if (chunkRead == 0)
                             {
                                 break; // client has disconnected
                             }
 
-                            bytesRead += result1;
+                            bytesRead += chunkRead;
                         }
 
                         // The formatter stops at the end of the object graph, so leftover bytes
@@ -138,8 +138,8 @@ namespace DUMMY_MELMEFEN_CLIENT
                         notification = (Dictionary<string, string>)DeserializeObj(data);
                         // A missing TASK key throws and is logged. Unknown TASK values match no
                         // case and are ignored.
-                        string TASK = notification["TASK"];
-                        switch (TASK)
+                        string task = notification["TASK"];
+                        switch (task)
                         {
                             case ("contactPresence"):
                                 
@@ -189,8 +189,8 @@ namespace DUMMY_MELMEFEN_CLIENT
         public void Init()
         {
             // The thread is a foreground thread, so the endless listener keeps the process alive.
-            Thread task1 = new Thread(StartMELMEFENClient);
-            task1.Start();
+            Thread listenerThread = new Thread(StartMELMEFENClient);
+            listenerThread.Start();
         }
 
         public void CommIM(string participants)
@@ -198,12 +198,12 @@ namespace DUMMY_MELMEFEN_CLIENT
 
         }
 
-        public void CommVoIPCall(string parti)
+        public void CommVoIPCall(string participants)
         {
 
         }
 
-        public void CommVideoCall(string parti)
+        public void CommVideoCall(string participants)
         {
 
         }

@@ -21,10 +21,10 @@ namespace OutlookPresenceGw
         public IMClientGroup _group;
         public int _count;
 
-        public IMClientGroupCollection(MELMEFENContactManager _Cmanger)
+        public IMClientGroupCollection(MELMEFENContactManager _cManager)
         {
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "Constructor called");
-            _group = new IMClientGroup(_Cmanger);
+            _group = new IMClientGroup(_cManager);
             _groups.Add(_group, FenriTra.GroupType.ucCustomGroup);
         }
         #region IGroupCollection Members
@@ -45,7 +45,7 @@ namespace OutlookPresenceGw
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, MethodBase.GetCurrentMethod().Name, "");
                 // The index is ignored, so every index returns the same group.
-                return (FenriTra.Group)_group; 
+                return _group; 
             }
             set
             {

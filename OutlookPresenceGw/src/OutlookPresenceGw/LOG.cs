@@ -45,8 +45,8 @@ namespace OutlookPresenceGw
         public static void LogMsg(String msg, BTBCOLLogLevel level = BTBCOLLogLevel.BTBCOL_TRACE)
         {
             // Messages more verbose than the configured level are dropped before taking the lock;
-            // the cast check keeps the gdebugInfo lookup within its six entries.
-            if ((level > gCurrentDebugLevel) || ((int)level > 5))
+            // the second check keeps the gdebugInfo lookup within its six entries.
+            if ((level > gCurrentDebugLevel) || (level > BTBCOLLogLevel.BTBCOL_TRACE))
             {
                 return;
             }
@@ -123,7 +123,6 @@ namespace OutlookPresenceGw
             if (bRewrite || addDate)
             {
                 string dateInfo;
-                byte[] dateInfoEncoded;
                 // A non-empty file gets a blank separator line so the banner does not run into the
                 // previous output.
                 if (filesize > 0)
@@ -132,7 +131,6 @@ namespace OutlookPresenceGw
                 }
 
                 dateInfo = "************* Logging date:" + DateTime.Now.ToString("MM:dd:yyyy") + " *************\n\n";
-                dateInfoEncoded = System.Text.Encoding.UTF8.GetBytes(dateInfo);
 
                 fileWriter.Write(dateInfo);
             }
@@ -211,11 +209,11 @@ namespace OutlookPresenceGw
 
                 // Forces an immediate write of the setup message, whatever the cache setting, then
                 // restores that setting.
-                Boolean bSavingChache = bDisableLogCache;
+                Boolean bSavedDisableLogCache = bDisableLogCache;
                 bDisableLogCache = true;
 
                 LogMsg(msg, BTBCOLLogLevel.BTBCOL_INFO);
-                bDisableLogCache = bSavingChache;
+                bDisableLogCache = bSavedDisableLogCache;
             }
             catch (Exception e)
             {

@@ -14,7 +14,7 @@ namespace OutlookPresenceGw
         /// Set only through the internal StatusCode setter, and 0 until it is set.
         /// </summary>
         private int m_statusCode;
-        private object m_asynState;
+        private object m_asyncState;
         /// <summary>
         /// <para>Class constructor for MELMEFENAsynOpr.</para>
         /// </summary>
@@ -32,12 +32,12 @@ namespace OutlookPresenceGw
             get
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
-                return m_asynState;
+                return m_asyncState;
             }
             set
             {
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "setting " + (value == null ? "null" : value.ToString()));
-                m_asynState = value; 
+                m_asyncState = value; 
             }
         }
 

@@ -77,7 +77,7 @@ namespace OutlookPresenceGw
                 return null;
             if(BTBCIMClient.getGetMELMEFENApi().clientRunningStatus() == false)
                 return null;                
-            String _participantURI = String.Empty;
+            String participantUri = String.Empty;
             // The first RemoteEndpointUri context entry takes priority over _participantUris. If
             // that entry is empty, the dial-new-number window opens and no call is placed.
             // _contextTypes and _contextDatas must be the same length and both non-null.
@@ -85,8 +85,8 @@ namespace OutlookPresenceGw
             {
                 if (_contextTypes[iCount] == FenriTra.AutomationModalitySettings.uiaConversationContextRemoteEndpointUri)
                 {
-                    _participantURI = _contextDatas[iCount].ToString();
-                    if (_participantURI == String.Empty)
+                    participantUri = _contextDatas[iCount].ToString();
+                    if (participantUri == String.Empty)
                     {
                         new DialNewNumberShowThread();
                         return null;
@@ -94,23 +94,23 @@ namespace OutlookPresenceGw
                     break;
                 }
             }
-            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, " - participants : " + _participantURI.ToString() + " _participantUris :" + String.Join(",", _participantUris) + "  _conversationModes : " + _conversationModes);
-            if (_participantURI == String.Empty)
+            AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, " - participants : " + participantUri + " _participantUris :" + String.Join(",", _participantUris) + "  _conversationModes : " + _conversationModes);
+            if (participantUri == String.Empty)
             {
                 // With no endpoint in the context, all participants are joined into one
                 // comma-separated string, for example "a,b".
-                _participantURI = String.Join(",", _participantUris);
+                participantUri = String.Join(",", _participantUris);
             }
                 switch (_conversationModes)
                 {
                     case FenriTra.AutomationModalities.uiaConversationModeInstantMessage:
-                        BTBCIMClient.getGetMELMEFENApi().startCommunication(TelriRia.CommunicationType.CtIm, _participantURI);
+                        BTBCIMClient.getGetMELMEFENApi().startCommunication(TelriRia.CommunicationType.CtIm, participantUri);
                         break;
                     case FenriTra.AutomationModalities.uiaConversationModeAudio:
-                        BTBCIMClient.getGetMELMEFENApi().startCommunication(TelriRia.CommunicationType.CtVoIPCall, _participantURI);
+                        BTBCIMClient.getGetMELMEFENApi().startCommunication(TelriRia.CommunicationType.CtVoIPCall, participantUri);
                         break;
                     case FenriTra.AutomationModalities.uiaConversationModeVideo:
-                        BTBCIMClient.getGetMELMEFENApi().startCommunication(TelriRia.CommunicationType.CtVideoCall, _participantURI);
+                        BTBCIMClient.getGetMELMEFENApi().startCommunication(TelriRia.CommunicationType.CtVideoCall, participantUri);
                         break;
                     // Modes other than IM, audio and video are ignored. The method always returns
                     // null, whether or not a communication was started.
@@ -134,8 +134,8 @@ namespace OutlookPresenceGw
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name, "Enter");
             // Creates the operation object from its COM CLSID, not with new. The parameters are
             // ignored and no conversation is started.
-            var myAsyncOp = System.Type.GetTypeFromCLSID(new Guid("BDEA94C0-5A60-404A-A35A-46364935449A"));
-            return (FenriTra.AsynchronousOperation)Activator.CreateInstance(myAsyncOp);
+            var asyncOpType = System.Type.GetTypeFromCLSID(new Guid("BDEA94C0-5A60-404A-A35A-46364935449A"));
+            return (FenriTra.AsynchronousOperation)Activator.CreateInstance(asyncOpType);
         }
     }
 }

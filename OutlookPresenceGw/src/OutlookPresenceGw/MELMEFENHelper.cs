@@ -116,35 +116,35 @@ namespace OutlookPresenceGw
             ContactAvailability eRet = ContactAvailability.ucAvailabilityNone;
             switch (statusCode)
             {
-                case 0:
-                case 18500:
+                case (int)TelriRia.PresenceState.Offline:
+                case (int)ContactAvailability.ucAvailabilityOffline:
                     eRet = ContactAvailability.ucAvailabilityOffline;
                     break;
-                case 1:
-                case 3500:
+                case (int)TelriRia.PresenceState.Online:
+                case (int)ContactAvailability.ucAvailabilityFree:
                     eRet = ContactAvailability.ucAvailabilityFree;
                     break;
-                case 5000:
+                case (int)ContactAvailability.ucAvailabilityFreeIdle:
                     eRet = ContactAvailability.ucAvailabilityFreeIdle;
                     break;
-                case 2:
-                case 6500:
+                case (int)TelriRia.PresenceState.Chatty:
+                case (int)ContactAvailability.ucAvailabilityBusy:
                     eRet = ContactAvailability.ucAvailabilityBusy;
                     break;
-                case 7500:
+                case (int)ContactAvailability.ucAvailabilityBusyIdle:
                     eRet = ContactAvailability.ucAvailabilityBusyIdle;
                     break;
-                case 3:
-                case 4:
-                case 15500:
+                case (int)TelriRia.PresenceState.Away:
+                case (int)TelriRia.PresenceState.ExtendedAway:
+                case (int)ContactAvailability.ucAvailabilityAway:
                     eRet = ContactAvailability.ucAvailabilityAway;
                     break;
-                case 12500:
+                case (int)ContactAvailability.ucAvailabilityTemporarilyAway:
                     eRet = ContactAvailability.ucAvailabilityTemporarilyAway;
                     break;
-                case 5:
-                case 6:
-                case 7:
+                case (int)TelriRia.PresenceState.Busy:
+                case (int)TelriRia.PresenceState.BusyInCall:
+                case (int)TelriRia.PresenceState.BusyInMeeting:
                     eRet = ContactAvailability.ucAvailabilityBusy;
                     break;
             }
@@ -221,9 +221,9 @@ namespace OutlookPresenceGw
         /// True when the two values share any set bit, so a multi-bit mask passes if even one of
         /// its bits is set.
         /// </summary>
-        public static bool checkBitNums(int num1, int num2)
+        public static bool checkBitNums(int mask, int value)
         {
-            return ((num1 & num2) != 0);
+            return ((mask & value) != 0);
         }
 
         /// <summary>
@@ -303,12 +303,12 @@ namespace OutlookPresenceGw
                 rkDefaultIMApp.Close(); 
             
             //When IMProviders.UpAndRunning = 1 Outlook periodically polls to validate that we're still UpAndRunning 
-                string sColComPointImProvider = "SOFTWARE\\IM Providers\\" + Globals.ApplicationGlobals.getProductName(); 
-                Microsoft.Win32.RegistryKey rkCollabIMProvider = 
-                Microsoft.Win32.Registry.CurrentUser.CreateSubKey(sColComPointImProvider); 
+                string sImProviderKeyPath = "SOFTWARE\\IM Providers\\" + Globals.ApplicationGlobals.getProductName(); 
+                Microsoft.Win32.RegistryKey rkImProvider = 
+                Microsoft.Win32.Registry.CurrentUser.CreateSubKey(sImProviderKeyPath); 
                 // Written as a DWORD, so the caller's int is stored as is.
-                rkCollabIMProvider.SetValue("UpAndRunning", value, Microsoft.Win32.RegistryValueKind.DWord); 
-                rkCollabIMProvider.Close(); 
+                rkImProvider.SetValue("UpAndRunning", value, Microsoft.Win32.RegistryValueKind.DWord); 
+                rkImProvider.Close(); 
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG, "MELMEFENHelper", System.Reflection.MethodBase.GetCurrentMethod().Name, "IM Provider UpAndRunning registry set to : " + value.ToString() + " For product : " + Globals.ApplicationGlobals.getProductName());
             } 
             catch (Exception ex) 

@@ -24,10 +24,10 @@ namespace OutlookPresenceGw
         /// Note the argument order: capture comes before render, even though the fields are
         /// assigned the other way round.
         /// </summary>
-        public MELMEFENPresenceCapability(PresenceCapabilityType _type, int _avaiablity, Boolean _canCap, Boolean _canRen)
+        public MELMEFENPresenceCapability(PresenceCapabilityType _type, int _availability, Boolean _canCap, Boolean _canRen)
         {
             m_presenceCapType = _type;
-            m_AvailabilityInInt = _avaiablity;
+            m_AvailabilityInInt = _availability;
             m_canRender = _canRen;
             m_canCapture = _canCap;
         }

@@ -13,7 +13,7 @@ namespace TelriRia
         bool m_IsUsingLyncWrapper;
         string m_defaultDialService = "";
 
-        public MelmefenAPIConnector(string componentGuid, bool bIsFromGatewayProcess, MELMEFENApiObserverWrapper tmp, bool isOutlookVersion2010)
+        public MelmefenAPIConnector(string componentGuid, bool bIsFromGatewayProcess, MELMEFENApiObserverWrapper observer, bool isOutlookVersion2010)
         {
             var applicationSupportFilePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData)
                                                         + "\\" + Globals.ApplicationGlobals.getCompanyName()
@@ -29,12 +29,12 @@ namespace TelriRia
             if(source == "s4b" && isOutlookVersion2010 == false)
             {
                 m_IsUsingLyncWrapper = true;
-                m_MELMEFENApi = new MELMEFENLyncWrapper(componentGuid, tmp, bIsFromGatewayProcess);
+                m_MELMEFENApi = new MELMEFENLyncWrapper(componentGuid, observer, bIsFromGatewayProcess);
             }
             else
             {
                 m_IsUsingLyncWrapper = false;
-                m_MELMEFENApi = new TelriRiaWrapper(componentGuid, tmp, bIsFromGatewayProcess, false);
+                m_MELMEFENApi = new TelriRiaWrapper(componentGuid, observer, bIsFromGatewayProcess, false);
             }                        
         }
 
