@@ -70,13 +70,12 @@ namespace AllaTro
             // cache and one file.
             lock(tmpFileLock)
             {
-                string sFmtMessage = "";
-                sFmtMessage = formatLogMessage(msg, className, methodName);
+                string sFmtMessage = formatLogMessage(msg, className, methodName);
                 // Each line gets a timestamp, the managed thread id and a level prefix, e.g.
                 // "2024-01-05 09:03:11,042: [7]: INFO: Log::InitLogFile: text". The prefix array
                 // is indexed by level, so a level above 5 would throw; the DEBUG_MAX_LEVEL check
                 // above prevents that.
-                sFmtMessage = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss,fff: ").ToString() + "[" + Thread.CurrentThread.ManagedThreadId.ToString() + "]: " + m_debugInfo[(int)level] + sFmtMessage;               
+                sFmtMessage = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss,fff: ") + "[" + Thread.CurrentThread.ManagedThreadId.ToString() + "]: " + m_debugInfo[(int)level] + sFmtMessage;               
                 // Each entry ends with a line break; a flush writes the cache as it is.
                 m_logCacheString += sFmtMessage + Environment.NewLine;
 
@@ -125,18 +124,18 @@ namespace AllaTro
 
         public void WriteAllCacheToFile()
         {
-            StreamWriter fs;
+            StreamWriter sw;
 
             // No date header is requested for ordinary flushes; a header is written only when the
             // file has just rolled over.
-            fs = createtracefile(false);
-            if (fs != null)
+            sw = createtracefile(false);
+            if (sw != null)
             {
-                fs.Write(m_logCacheString);
+                sw.Write(m_logCacheString);
                 // The cache is cleared only after a successful open; when logging is off (no
                 // writer returned) the text stays cached and keeps growing.
                 m_logCacheString = "";
-                fs.Close();
+                sw.Close();
             }
         }
 
@@ -164,7 +163,7 @@ namespace AllaTro
         private StreamWriter createtracefile(bool addDate)
         {
             // At NOLOG no file is opened or created, and the caller gets null.
-            if (m_CurrentDebugLevel == 0 /*BTBCOL_NOLOG=0*/ )
+            if (m_CurrentDebugLevel == BTBCOLLogLevel.BTBCOL_NOLOG)
                 return null;
 
             FileStream fs = new FileStream(m_logFilePath, FileMode.Append);
@@ -174,10 +173,10 @@ namespace AllaTro
             // FileMode.Append already places the stream at the end; Length is the current file
             // size in bytes.
             fs.Seek(0, SeekOrigin.End);
-            long lgth = fs.Length;
+            long currentSize = fs.Length;
             // Rollover at 10 MB (10 * 1024 * 1024 = 10485760 bytes): the single ".1" archive is
             // replaced, so at most about 20 MB is kept on disk.
-            if (lgth >= maxFileSize)
+            if (currentSize >= maxFileSize)
             {
                 // The stream must be closed before File.Move, otherwise the file is still open and
                 // the move fails.
@@ -191,7 +190,7 @@ namespace AllaTro
                 if (fs == null)
                     return null;
                 fs.Seek(0, SeekOrigin.End);
-                lgth = fs.Length;
+                currentSize = fs.Length;
                 rolled = true;
             }
             StreamWriter finalOutput = new StreamWriter(fs);
@@ -199,7 +198,7 @@ namespace AllaTro
             if (rolled || addDate)
             {
                 // The header starts on a new line only when the file already holds text.
-                if (lgth > 0)
+                if (currentSize > 0)
                 {
                     finalOutput.Write ("\n");
                 }
@@ -268,20 +267,20 @@ namespace AllaTro
                     m_CurrentDebugLevel = BTBCOLLogLevel.BTBCOL_INFO;
                 }              
               
-                string sLogFilePath1 = Path.Combine(
+                string logsFolderPath = Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + sCompanyName + "\\" + sProductName + "\\logs");
 
-                if (!Directory.Exists(sLogFilePath1))
+                if (!Directory.Exists(logsFolderPath))
                 {
-                    Directory.CreateDirectory(sLogFilePath1);
+                    Directory.CreateDirectory(logsFolderPath);
                 }
 
 
             
                 // The live file is the given name; the archive is the same name with ".1"
                 // appended.
-                m_logFilePath = Path.Combine(sLogFilePath1 + "\\" + m_logFileName);
-                m_oldLogFilePath = Path.Combine(sLogFilePath1 + "\\" + m_logFileName + ".1");
+                m_logFilePath = Path.Combine(logsFolderPath + "\\" + m_logFileName);
+                m_oldLogFilePath = Path.Combine(logsFolderPath + "\\" + m_logFileName + ".1");
                 StreamWriter outfp;
                 // Passing true writes a date header even when the file does not roll, marking
                 // where this session starts.
@@ -317,15 +316,15 @@ namespace AllaTro
                 }
                 // The fallback path does not re-read the registry; the levels already set before
                 // the failure stay in effect.
-                string sLogFilePath = Path.GetTempPath() + "\\MELMEFEN_Outlook_Plugin";
+                string logsFolderPath = Path.GetTempPath() + "\\MELMEFEN_Outlook_Plugin";
 
-                if (!Directory.Exists(sLogFilePath))
+                if (!Directory.Exists(logsFolderPath))
                 {
-                    Directory.CreateDirectory(sLogFilePath);
+                    Directory.CreateDirectory(logsFolderPath);
                 }
 
-                m_logFilePath = Path.Combine(sLogFilePath + "\\" + m_logFileName);
-                m_oldLogFilePath = Path.Combine(sLogFilePath + "\\" + m_logFileName + ".1");
+                m_logFilePath = Path.Combine(logsFolderPath + "\\" + m_logFileName);
+                m_oldLogFilePath = Path.Combine(logsFolderPath + "\\" + m_logFileName + ".1");
                 StreamWriter outfp;
                 outfp = createtracefile(true);
                 if (outfp != null)

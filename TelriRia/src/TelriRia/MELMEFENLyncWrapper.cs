@@ -29,7 +29,7 @@ namespace TelriRia
         /// Passed to formatContactAndsend for every contact and reset to 0 on cleanup;
         /// OnCapabilitiesChanged only acts on an address mapped to ID 0.
         /// </summary>
-        private int m_contactId = 0;
+        private int m_nextContactId = 0;
         private String m_SelfContactIMAddress;
         private LyncClientCapabilityTypes m_lyncCaps = LyncClientCapabilityTypes.All;
         private const string m_capabilityString = "VoipCall,VideoCall,XsiCall";
@@ -105,7 +105,7 @@ namespace TelriRia
             m_bIsIMEnabledForSelf = false;
             m_currentState = ClientState.Uninitialized;
             m_LyncClient = null;
-            m_contactId = 0;
+            m_nextContactId = 0;
             // No subscription exists until the first sign-in.
             if (m_ContactSubscription != null)
                 m_ContactSubscription.Unsubscribe();
@@ -229,7 +229,7 @@ namespace TelriRia
             if (m_LyncClient.State != ClientState.SignedIn)
                 return;
 
-            formatContactAndsend(m_LyncClient.Self.Contact, m_contactId);
+            formatContactAndsend(m_LyncClient.Self.Contact, m_nextContactId);
             OnAvailabilityChanged(m_LyncClient.Self.Contact);
             OnCapabilitiesChanged(m_LyncClient.Self.Contact);
             m_LyncClient.Self.Contact.ContactInformationChanged -= Contact_ContactInformationChanged;
@@ -254,7 +254,7 @@ namespace TelriRia
         /// <summary>
         /// Sends one contact's properties to the observer, under the keys the gateway reads. A known
         /// address keeps its ID, so a resend after a change reuses it; a new address takes contactId
-        /// and m_contactId moves past it. ID 0 is the user's own contact, whose address becomes
+        /// and m_nextContactId moves past it. ID 0 is the user's own contact, whose address becomes
         /// m_SelfContactIMAddress.
         /// </summary>
         private void formatContactAndsend(Contact contact, int contactId)
@@ -273,7 +273,7 @@ namespace TelriRia
             {
                 id = contactId;
                 m_ContactIMToID[strContacIMAddress] = id;
-                m_contactId = id + 1;
+                m_nextContactId = id + 1;
             }
             if (id == 0)
                 m_SelfContactIMAddress = strContacIMAddress;
@@ -356,7 +356,7 @@ namespace TelriRia
             // twice or given a second change handler.
             if (!(m_ContactSubscription.Contacts.Contains(data.Contact)))
             {
-                formatContactAndsend(data.Contact, m_contactId);
+                formatContactAndsend(data.Contact, m_nextContactId);
                 data.Contact.ContactInformationChanged += Contact_ContactInformationChanged;
                 m_ContactSubscription.AddContact(data.Contact);
                 m_ContactSubscription.Subscribe(ContactSubscriptionRefreshRate.Low, m_ContactInformationTypes);
@@ -369,7 +369,7 @@ namespace TelriRia
         /// </summary>
         private void Contact_ContactInformationChanged(object sender, ContactInformationChangedEventArgs e)
         {
-            formatContactAndsend((Contact)sender, m_contactId);
+            formatContactAndsend((Contact)sender, m_nextContactId);
 
             if (e.ChangedContactInformation.Any(x => x.Equals(ContactInformationType.Availability)))
             {
@@ -390,7 +390,7 @@ namespace TelriRia
             AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG,  this.GetType().Name,
                                                       System.Reflection.MethodBase.GetCurrentMethod().Name,
                                                       " capabilities changed : ");
-            ContactCapabilities cuccsCaps;
+            ContactCapabilities selfCaps;
             IDictionary<ContactInformationType, object> contactInfoDictionary = contact.GetContactInformation(new ContactInformationType[] { 
                                                                                 ContactInformationType.Capabilities, ContactInformationType.UriWithoutScheme});
             String strContacIMAddress = contactInfoDictionary[ContactInformationType.UriWithoutScheme].ToString();
@@ -400,9 +400,9 @@ namespace TelriRia
             {
                 if(m_ContactIMToID.ContainsKey(strContacIMAddress) && m_ContactIMToID[strContacIMAddress] == 0)
                 { 
-                    cuccsCaps = (ContactCapabilities)contactInfoDictionary[ContactInformationType.Capabilities];
+                    selfCaps = (ContactCapabilities)contactInfoDictionary[ContactInformationType.Capabilities];
                     // IM is offered only when the self contact reports the Text capability.
-                    m_bIsIMEnabledForSelf = cuccsCaps.HasFlag(ContactCapabilities.Text); 
+                    m_bIsIMEnabledForSelf = selfCaps.HasFlag(ContactCapabilities.Text); 
                     m_MelmefenApiObserverHandler.sessionCapabilities(prepareCapabilities());         
                 }
             }
@@ -439,7 +439,7 @@ namespace TelriRia
             // after the loop covers the whole group.
             foreach (Contact contact in group)
             {
-                formatContactAndsend(contact, m_contactId);
+                formatContactAndsend(contact, m_nextContactId);
                 // A contact in several groups, or got again after a reconnect, keeps one handler.
                 contact.ContactInformationChanged -= Contact_ContactInformationChanged;
                 contact.ContactInformationChanged += Contact_ContactInformationChanged;
@@ -562,7 +562,7 @@ namespace TelriRia
                                                           System.Reflection.MethodBase.GetCurrentMethod().Name,
                                                           " address : " + strContactList);
                 // If phone number, then for a click to call
-                if (IsDigitsOnly(list[0]))
+                if (IsDigitsOrSeparatorsOnly(list[0]))
                 {
                     m_WsWrapper.startCommunication(CommunicationType.CtVoIPCall, list[0]);
                 }
@@ -586,7 +586,7 @@ namespace TelriRia
                 AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_DEBUG,  this.GetType().Name,
                                                           System.Reflection.MethodBase.GetCurrentMethod().Name,
                                                           " address : " + strContactList);
-                if (IsDigitsOnly(list[0]))
+                if (IsDigitsOrSeparatorsOnly(list[0]))
                 {
                     m_WsWrapper.startCommunication(CommunicationType.CtVideoCall, list[0]);
                 }
@@ -611,7 +611,7 @@ namespace TelriRia
                                                           System.Reflection.MethodBase.GetCurrentMethod().Name,
                                                           " address : " + strContactList);
                 // Only numbers are handled; a SIP or email address for an Xsi call is ignored.
-                if (IsDigitsOnly(list[0]))
+                if (IsDigitsOrSeparatorsOnly(list[0]))
                 {
                     m_WsWrapper.startCommunication(CommunicationType.CtXsiCall, list[0]);
                 }
@@ -623,12 +623,12 @@ namespace TelriRia
         /// "bob@x" returns false. An empty string, or one of separators only such as "--", also
         /// returns true because no character fails.
         /// </summary>
-        bool IsDigitsOnly(string str)
+        bool IsDigitsOrSeparatorsOnly(string str)
         {
-            char[] ch = { '+', '-', ' ', '(', ')', '.', '/' };
+            char[] phoneSeparators = { '+', '-', ' ', '(', ')', '.', '/' };
             foreach (char c in str)
             {
-                if (!char.IsDigit(c) && !ch.Contains(c))
+                if (!char.IsDigit(c) && !phoneSeparators.Contains(c))
                     return false;
             }
             return true;

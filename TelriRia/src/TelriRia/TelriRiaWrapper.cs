@@ -173,11 +173,11 @@ namespace TelriRia
             return jsonSerializer.Serialize(connectionInfo);
         }
 
-        private string createDefaultUrlforRequest(bool isWindowSocket = false)
+        private string createDefaultUrlforRequest(bool isWebSocket = false)
         {
             string weburl = "localhost.desktop-app.example:" + (m_bUsingSsl ? "5506" : "5505");
 
-            if (isWindowSocket)
+            if (isWebSocket)
             {
                 return (m_bUsingSsl ? "wss" : "ws") + "://" + weburl;
             }
@@ -214,14 +214,14 @@ namespace TelriRia
 
                 using (StreamReader reader = new StreamReader(((HttpWebResponse)myReq.GetResponse()).GetResponseStream()))
                 {
-                    var str = reader.ReadToEnd();
+                    var responseText = reader.ReadToEnd();
                     // The session id is the first GUID-shaped token in the reply, with hyphens
                     // optional. If nothing matches, no channel is opened and everything is reset,
                     // so the polling loop tries again.
                     Regex regex = new Regex(@"[0-9a-f]{8}-?[0-9a-f]{4}-?4[0-9a-f]{3}-?[89ab][0-9a-f]{3}-?[0-9a-f]{12}", RegexOptions.IgnoreCase);
-                    if (regex.IsMatch(str))
+                    if (regex.IsMatch(responseText))
                     {
-                        m_strSessionId = regex.Match(str).ToString();
+                        m_strSessionId = regex.Match(responseText).ToString();
                         AllaTro.Log.getLoggerInstance().logMsg(AllaTro.BTBCOLLogLevel.BTBCOL_TRACE, GetType().Name, MethodInfo.GetCurrentMethod().Name, "Got session id: " + m_strSessionId);
                         startChannel();
                     }

@@ -55,11 +55,11 @@ namespace TelriRia
             XsiCall
         }
         /// <summary>
-        /// True when any bit of v is also set in b. For example, IsBitSet(5, 4) is true.
+        /// True when any bit of mask is also set in value. For example, IsBitSet(5, 4) is true.
         /// </summary>
-        public static bool IsBitSet(int b, int v)
+        public static bool IsBitSet(int value, int mask)
         {
-            return (b & v) != 0;
+            return (value & mask) != 0;
         }
 
         /// <summary>
