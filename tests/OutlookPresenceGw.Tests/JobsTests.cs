@@ -11,7 +11,8 @@ using Xunit;
 namespace OutlookPresenceGw.Tests
 {
     /// <summary>
-    /// Jobs 3-6, 9 and 10 of the gateway in the test process, with Outlook counted as running
+    /// Sign-in, contacts and presence, capabilities, conversations, the Outlook watcher and logging of
+    /// the gateway in the test process, with Outlook counted as running
     /// (GetAuthenticationInfo 15.0.0.0) and the Communicator stand-in of the fixture.
     /// </summary>
     [Collection("Gateway")]
